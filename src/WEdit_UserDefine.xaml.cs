@@ -1,0 +1,183 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace WSAEdit
+{
+    /// <summary>
+    /// WEdit_UserDefine.xaml 的互動邏輯
+    /// </summary>
+    public partial class WEdit_UserDefine : UserControl
+    {
+        /// <summary>
+        /// Always USER_DEFINE; passed to every row this panel builds so each row knows which card
+        /// group its field belongs to.
+        /// </summary>
+        private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
+        {
+            return WSBKernel.SHARE_GROUP.USER_DEFINE;
+        }
+        public WEdit_UserDefine()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Only the most recently built row is tracked, so a font change resizes the label column
+        /// of the last user-defined row alone.
+        /// </summary>
+        private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
+        {
+            if (null != m_WEditUintControl)
+                // 應該是跟 Middle Name 的寬度一樣
+                m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
+        }
+
+        /// <summary>
+        /// Rebuilds the panel from scratch: rows are cleared before being regenerated, so calling
+        /// this twice does not duplicate them.
+        /// </summary>
+        public void InitialElement()
+        {
+            // Clear all children first
+            this.StackPanelData.Children.Clear();
+
+            GroupTitle.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().GroupName(WSBKernel.SHARE_GROUP.USER_DEFINE).ToString();
+
+            System.Collections.Generic.List<WSBKernel.WCFieldCateID> listIDs = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.USER_DEFINE);
+            GroupTitle.Focusable = false;
+
+            // Outside edit mode the title and border keep whatever visibility they had; an empty
+            // definition list still collapses them below.
+            if (xGrobal.GetGlobal().IsEditMode)
+            {
+                this.GroupTitle.Visibility = Visibility.Visible;
+                this.BorderUserDefine.Visibility = Visibility.Visible;
+            }
+            this.InitialUIData_UserDefine();
+        }
+
+        private void WEdit_UserDefine_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (null != xGrobal.GetGlobal())
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += OnTextFontChange;
+        }
+
+        private WEditUintControl m_WEditUintControl = null;
+        /// <summary>
+        /// Walks the project's valid user-defined definitions (j) alongside the card's stored
+        /// fields (i). A stored field is shown only when its FieldID matches the current
+        /// definition, and i advances only on a match. Any definition with no matching stored field
+        /// gets a new empty field appended to the card, so after the loop the card holds at least
+        /// one field per definition.
+        /// </summary>
+        private void InitialUIData_UserDefine()
+        {
+            System.Collections.Generic.List<WSBSystem.WCUserDefine> Item = WSBSystem.WSSystem.GetSystem().GetCurrProject().GetProjectSetting().GetValidateUserDefine();
+
+            if (Item.Count != 0)
+            {
+                int iLength = xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count;
+                // Example: definitions A,B,C and card fields A,C. A matches (i=1); B does not
+                // match C, so B is appended; C then matches (i=2). The card ends as A,C,B while
+                // rows show A,B,C.
+                for (int i = 0, j = 0; j < Item.Count; j++)
+                {
+                    if (i < xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count)
+                    {
+                        // A null stored field at position i matches nothing and i never advances
+                        // past it, so no row or new field is made for that definition.
+                        if (null != xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i])
+                        {
+                            WSBKernel.WSField wsf = xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i];
+                            if (wsf.FieldID == Item[j].FieldID)
+                            {
+                                this.AddUintData(ref wsf, Item[j].Name);
+                                i++;
+                            }
+                            else
+                            {
+                                WSBKernel.WSField wsfAdd = new WSBKernel.WSField(Item[j].FieldID);
+                                xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Add(wsfAdd);
+                                this.AddUintData(ref wsfAdd, Item[j].Name);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        WSBKernel.WSField wsfAdd = new WSBKernel.WSField(Item[j].FieldID);
+                        xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Add(wsfAdd);
+                        this.AddUintData(ref wsfAdd, Item[j].Name);
+                    }
+                }
+            }
+            else
+            {
+                // No definitions configured: the whole group is hidden, even in edit mode.
+                this.GroupTitle.Visibility = Visibility.Collapsed;
+                this.BorderUserDefine.Visibility = Visibility.Collapsed;
+            }
+        }
+        /// <summary>
+        /// Builds one read/write row bound to the given field and appends it; rows are added in the
+        /// same order as the calls.
+        /// </summary>
+        public void AddUintData(ref WSBKernel.WSField wsField, string strWCdefName)
+        {
+            GridLength wideLength = new GridLength(0, GridUnitType.Pixel);
+            this.m_WEditUintControl = new WEditUintControl();
+            // 應該是跟 Middle Name 的寬度一樣
+            this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
+            // Width 0 hides the category combo column; user-defined fields take their name from
+            // the definition instead.
+            this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[1].Width = wideLength;
+            this.m_WEditUintControl.SetCurrentShareGroup(GetCurerntShareGroup());
+            this.m_WEditUintControl.SetCurrentField(ref wsField);
+            // Set after SetCurrentField, which also writes the label, so the definition name wins
+            // over the category name.
+            this.m_WEditUintControl.theLabel.Content = strWCdefName;
+
+            // Add a dynamic ContextMenu to the UserDefine label 
+            System.Windows.Controls.ContextMenu theLabelMenu = new System.Windows.Controls.ContextMenu();
+            System.Windows.Controls.MenuItem menuItem1 = new System.Windows.Controls.MenuItem();
+            System.Windows.Controls.Menu mainGridMenu = new System.Windows.Controls.Menu();
+            mainGridMenu.Items.Add(menuItem1);
+
+            // Set up the menu options
+            menuItem1.Header = "ReSetUserControl";
+            
+
+            // Add a handler to respond to each menu item's click event
+            menuItem1.Click += new System.Windows.RoutedEventHandler(this.menuItem1_Click);
+
+            theLabelMenu.Items.Add(mainGridMenu);
+            this.m_WEditUintControl.theLabel.ContextMenu = theLabelMenu;
+            this.StackPanelData.Children.Add(this.m_WEditUintControl);
+        }
+
+        private void menuItem1_Click(object sender, RoutedEventArgs e)
+        {
+            int i = 0;
+        }
+
+        /// <summary>
+        /// Relies on row i in the panel matching UserDefine[i] on the card; both lists are cut at
+        /// the same index to keep them aligned.
+        /// </summary>
+        private void UserControl_UserDefine_Delete(object sender, RoutedEventArgs e)
+        {
+             int i = 0;
+            foreach (Object et in StackPanelData.Children)
+            {
+                if ((WEditUintData)et == sender)
+                {
+                    xGrobal.GetGlobal().m_currentCardTemp.UserDefine.RemoveAt(i);
+                    StackPanelData.Children.RemoveAt(i);
+
+                    break;
+                }
+                i++;
+            }
+        }
+    }
+}
