@@ -220,6 +220,7 @@ namespace WSAEdit
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.EMail.RemoveAt(i);
                     StackPanelData.Children.RemoveAt(i);
+                    xGrobal.GetGlobal().EnableModify(true);
                     // One slot is free after a removal, so the adder is shown again.
                     Grid_AddData.Visibility = Visibility.Visible;
                     // Stop enumerating at once, since the Children collection has just changed.
@@ -245,7 +246,8 @@ namespace WSAEdit
         }
         private void BN_MailLink_Click(object sender, RoutedEventArgs e)
         {
-
+            if (Adder.theText.Text != "")
+                WEditUintData_MailLink.OpenLink(GetCurerntShareGroup(), Adder.theText.Text);
         }
         #endregion
     }

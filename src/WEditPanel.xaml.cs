@@ -792,6 +792,7 @@ namespace WSAEdit
 
             CheckAdderBNVisibility_Name();
 
+            xGrobal.GetGlobal().EnableModify(true);
         }
 
         private void UserControl_Organization_Delete(object sender, RoutedEventArgs e)
@@ -852,6 +853,7 @@ namespace WSAEdit
 
             CheckAdderBNVisibility_Organization();
 
+            xGrobal.GetGlobal().EnableModify(true);
         }
 
 

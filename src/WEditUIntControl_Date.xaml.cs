@@ -65,12 +65,11 @@ namespace WSAEdit
              }
          }
     
-        private void On_Date_Changed(object sender, DependencyPropertyChangedEventArgs e)
+        private void On_Date_Changed(object sender, SelectionChangedEventArgs e)
         {
             if (m_wsf != null)
             {
-                // Runs when the picker's DataContext changes, not when its date changes, and
-                // writes the picker's text to the field.
+                // Runs when the picker's date changes and writes the picker's text to the field.
                 m_wsf.SetValue(theDate.Text);
             }
         }

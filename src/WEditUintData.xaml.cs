@@ -49,7 +49,7 @@ namespace WSAEdit
         {
             m_CurrentSharGroup = SharGroup;
             
-            // MAIL_LINK looks up MAIL_ID categories. An unlisted group brings up a message box and
+            // MAIL_LINK looks up MAIL_ID categories and OTHER the NICK ones. An unlisted group brings up a message box and
             // leaves the category list null.
             if (m_CurrentSharGroup == WSBKernel.SHARE_GROUP._0020EMAIL_BODY)
                 m_List_WCFieldCateID = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP._0020EMAIL_BODY);
@@ -61,6 +61,8 @@ namespace WSAEdit
                 m_List_WCFieldCateID = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP._0080FAX);
             else if (m_CurrentSharGroup == WSBKernel.SHARE_GROUP.MAIL_LINK)
                 m_List_WCFieldCateID = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.MAIL_ID);
+            else if (m_CurrentSharGroup == WSBKernel.SHARE_GROUP.OTHER)
+                m_List_WCFieldCateID = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.NICK);
             else
                 System.Windows.MessageBox.Show("not exist in Uintdata!");
 

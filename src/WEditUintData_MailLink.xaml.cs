@@ -181,7 +181,19 @@ namespace WSAEdit
 
         private void BN_MailLink_Click(object sender, RoutedEventArgs e)
         {
-           
+            if (m_wsField != null && m_wsField.ToString() != "")
+                OpenLink(m_CurrentSharGroup, m_wsField.ToString());
+        }
+
+        /// <summary>
+        /// Web rows (MAIL_LINK) open the page; mail rows open a new mail to the address.
+        /// </summary>
+        public static void OpenLink(WSBKernel.SHARE_GROUP SharGroup, string strAddress)
+        {
+            if (SharGroup == WSBKernel.SHARE_GROUP.MAIL_LINK)
+                System.Diagnostics.Process.Start(strAddress.Contains("://") ? strAddress : "http://" + strAddress);
+            else
+                System.Diagnostics.Process.Start("mailto:" + strAddress);
         }
         
     }

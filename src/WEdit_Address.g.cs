@@ -281,6 +281,7 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Address.RemoveAt(i);
                     StackPanelData.Children.RemoveAt(i);
+                    xGrobal.GetGlobal().EnableModify(true);
                     break;
                 }
                 i++;

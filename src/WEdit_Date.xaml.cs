@@ -221,6 +221,7 @@ namespace WSAEdit
                     xGrobal.GetGlobal().m_currentCardTemp.Date.RemoveAt(i);
                     //UI
                     StackPanelData.Children.RemoveAt(i);
+                    xGrobal.GetGlobal().EnableModify(true);
 
                     // After a removal the count is below MaxCount again, so the adder row can be
                     // shown without calling Check_StackAdderShow.

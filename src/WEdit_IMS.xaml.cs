@@ -236,6 +236,7 @@ namespace WSAEdit
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Ims.RemoveAt(nIndex);
                     this.StackPanelData.Children.RemoveAt(nIndex);
+                    xGrobal.GetGlobal().EnableModify(true);
 
                     // After a delete the count is below the cap, so the adder is shown again
                     // without calling Check_StackAdderShow.

@@ -2,18 +2,12 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 
 using WSBKernel;
-/********************************************
- * Using Tacking 機制
- * ******************************************/
-using WSBScan;
-using WSBScan.WSIF;
-using WSBScan.TrackingSelfMethod;
 
 using System.Windows.Input;
 using System.Windows;
 using System.Windows.Documents;
 using WSBSystem;
-using xEvent;
+using static WSAEdit.xEvent;
 
 namespace WSAEdit
 {

@@ -97,11 +97,11 @@ namespace WSAEdit
         private void InitialUIData_Other()
         {
             WSBKernel.WSField aField = xGrobal.GetGlobal().m_currentCardTemp.CorprationNum;
-            // In edit mode the company row is always shown, with a new empty field when the card
-            // has none; in view mode it is filled only if the card has one.
+            // In edit mode the company row is always shown, with a new empty field given to the card
+            // when it has none; in view mode it is filled only if the card has one.
             if (xGrobal.GetGlobal().IsEditMode)
             {
-                if (aField == null) aField = new WSBKernel.WSField(WSBKernel.WCFieldID.RECMR_CRD_OTHER_COMPANY);  
+                if (aField == null) xGrobal.GetGlobal().m_currentCardTemp.CorprationNum = aField = new WSBKernel.WSField(WSBKernel.WCFieldID.RECMR_CRD_OTHER_COMPANY);  
                 AddUintData_CN(ref aField);
             }
             else
@@ -245,6 +245,7 @@ namespace WSAEdit
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.NickName.RemoveAt(IDNum);                    
                     StackPanelData.Children.RemoveAt(IDNum);
+                    xGrobal.GetGlobal().EnableModify(true);
                     // A deletion leaves room for another entry, so the adder is shown again.
                     Grid_AddData.Visibility = Visibility.Visible;                    
                     break;

@@ -223,6 +223,7 @@ namespace WSAEdit
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Phone.RemoveAt(i);
                     this.StackPanelData.Children.RemoveAt(i);
+                    xGrobal.GetGlobal().EnableModify(true);
 
                     this.Grid_AddData.Visibility = Visibility.Visible;
 

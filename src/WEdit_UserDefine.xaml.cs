@@ -155,9 +155,15 @@ namespace WSAEdit
             this.StackPanelData.Children.Add(this.m_WEditUintControl);
         }
 
+        /// <summary>
+        /// "ReSetUserControl" on a row's label: empties the row's text, and so its field.
+        /// </summary>
         private void menuItem1_Click(object sender, RoutedEventArgs e)
         {
-            int i = 0;
+            Label theLabel = (Label)((ContextMenu)((Menu)((MenuItem)sender).Parent).Parent).PlacementTarget;
+            WEditUintControl theRow = (WEditUintControl)((Grid)theLabel.Parent).Parent;
+            theRow.theText.Text = "";
+            xGrobal.GetGlobal().EnableModify(true);
         }
 
         /// <summary>
