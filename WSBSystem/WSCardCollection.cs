@@ -104,14 +104,16 @@ namespace WSBSystem
         }
 
         /// <summary>
-        /// Switches to another category: raises OnCategoryChange, then loads that category's cards
-        /// from the store, raising Save for each.
+        /// Switches to another category: leaves the old cards and raises OnCategoryChange, then
+        /// loads that category's cards from the store, raising Save for each.
         /// </summary>
         public void SetCurrentCategory(WSCategory category)
         {
+            m_CurrentCategory = category;
+            CardCollection = new List<WSCard>();
+            m_iCurrent = -1;
             m_System.GetEvent().NotifyCategoryChange(this, category);
 
-            m_CurrentCategory = category;
             CardCollection = m_System.GetDB().GetCards(m_System.GetCurrProject().DBID, category.ID);
             m_iCurrent = CardCollection.Count > 0 ? 0 : -1;
             foreach (WSCard aCard in CardCollection.ToArray())

@@ -49,8 +49,8 @@ namespace WSAEdit
         {
             m_CurrentSharGroup = SharGroup;
             
-            // MAIL_LINK looks up MAIL_ID categories and OTHER the NICK ones. An unlisted group brings up a message box and
-            // leaves the category list null.
+            // MAIL_LINK looks up MAIL_ID categories and OTHER the NICK ones. An unlisted group
+            // brings up a message box and leaves the category list null.
             if (m_CurrentSharGroup == WSBKernel.SHARE_GROUP._0020EMAIL_BODY)
                 m_List_WCFieldCateID = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP._0020EMAIL_BODY);
             else if (m_CurrentSharGroup == WSBKernel.SHARE_GROUP._0400PHONE)

@@ -108,11 +108,11 @@ namespace WSBTests
             m_Events.Clear();
 
             Collection().SetCurrentCategory(m_System.GetCurrProject().Categories[1]);
-            Assert.Equal(new[] { "Category:Private:1" }, m_Events);
+            Assert.Equal(new[] { "Category:Private:0" }, m_Events);
             Assert.Null(Collection().GetCurrentCard());
 
             Collection().SetCurrentCategory(m_System.GetCurrProject().Categories[0]);
-            Assert.Equal(new[] { "Category:Private:1", "Category:Business:0", "Save:" + card.CardID }, m_Events);
+            Assert.Equal(new[] { "Category:Private:0", "Category:Business:0", "Save:" + card.CardID }, m_Events);
             Assert.Equal("Ann", Collection().GetCurrentCard().Tag);
             Assert.NotSame(card, Collection().GetCurrentCard());
         }
