@@ -68,13 +68,14 @@ namespace WSBKernel
     }
 
     /// <summary>
-    /// The groups of a card of one kind, up to MaxCount. A slot at or past Count is free (null).
+    /// The groups or fields of a card of one kind, up to MaxCount. An index at or past Count gives
+    /// null.
     /// </summary>
-    public class WSGroupList<T> where T : WSGroup, new()
+    public class WSCardList<T> where T : class
     {
-        private List<T> m_Groups = new List<T>();
+        private List<T> m_Items = new List<T>();
 
-        public WSGroupList(int iMaxCount)
+        public WSCardList(int iMaxCount)
         {
             MaxCount = iMaxCount;
         }
@@ -83,12 +84,37 @@ namespace WSBKernel
 
         public int Count
         {
-            get { return m_Groups.Count; }
+            get { return m_Items.Count; }
         }
 
         public T this[int iIndex]
         {
-            get { return iIndex >= 0 && iIndex < m_Groups.Count ? m_Groups[iIndex] : null; }
+            get { return iIndex >= 0 && iIndex < m_Items.Count ? m_Items[iIndex] : null; }
+        }
+
+        public void Add(T item)
+        {
+            m_Items.Add(item);
+        }
+
+        public void RemoveAt(int iIndex)
+        {
+            m_Items.RemoveAt(iIndex);
+        }
+
+        public void Clear()
+        {
+            m_Items.Clear();
+        }
+    }
+
+    /// <summary>
+    /// The name or organization groups of a card; a slot at or past Count is free.
+    /// </summary>
+    public class WSGroupList<T> : WSCardList<T> where T : WSGroup, new()
+    {
+        public WSGroupList(int iMaxCount) : base(iMaxCount)
+        {
         }
 
         /// <summary>
@@ -96,63 +122,23 @@ namespace WSBKernel
         /// </summary>
         public int AddEmpty()
         {
-            m_Groups.Add(new T());
-            return m_Groups.Count - 1;
-        }
-
-        public void Add(T group)
-        {
-            m_Groups.Add(group);
+            Add(new T());
+            return Count - 1;
         }
 
         public void Remove(int iIndex)
         {
-            m_Groups.RemoveAt(iIndex);
-        }
-
-        public void Clear()
-        {
-            m_Groups.Clear();
+            RemoveAt(iIndex);
         }
     }
 
     /// <summary>
-    /// The fields of a card of one kind (phones, mails and so on), up to MaxCount.
+    /// The fields of a card of one kind (phones, mails and so on).
     /// </summary>
-    public class WSFieldList
+    public class WSFieldList : WSCardList<WSField>
     {
-        private List<WSField> m_Fields = new List<WSField>();
-
-        public WSFieldList(int iMaxCount)
+        public WSFieldList(int iMaxCount) : base(iMaxCount)
         {
-            MaxCount = iMaxCount;
-        }
-
-        public int MaxCount { get; private set; }
-
-        public int Count
-        {
-            get { return m_Fields.Count; }
-        }
-
-        public WSField this[int iIndex]
-        {
-            get { return m_Fields[iIndex]; }
-        }
-
-        public void Add(WSField field)
-        {
-            m_Fields.Add(field);
-        }
-
-        public void RemoveAt(int iIndex)
-        {
-            m_Fields.RemoveAt(iIndex);
-        }
-
-        public void Clear()
-        {
-            m_Fields.Clear();
         }
     }
 }

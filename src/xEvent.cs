@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 
 namespace WSAEdit
@@ -7,15 +6,10 @@ namespace WSAEdit
     /// wParam: the new edit font size as an int; lParam: the category column width as a
     /// GridLength.
     /// </summary>
-    public class EditViewInnerPassingEventArgs : EventArgs
+    public class EditViewInnerPassingEventArgs : WSBSystem.EditViewEventArgs
     {
-        public object wParam;
-        public object lParam;
-
-        public EditViewInnerPassingEventArgs(object w, object l)
+        public EditViewInnerPassingEventArgs(object w, object l) : base(w, l)
         {
-            wParam = w;
-            lParam = l;
         }
     }
 
