@@ -69,6 +69,8 @@ namespace WSBTests
             Assert.NotEqual(first.CardID, second.CardID);
             Assert.Equal(new[] { "Save:" + first.CardID, "Save:" + second.CardID, "Save:" + third.CardID }, m_Events);
             Assert.Same(first, Collection().GetCurrentCard());
+            Collection().Update(first);
+            Assert.Equal(3, m_Events.Count);
 
             Assert.True(Collection().SetSelectCards(new List<WSCard> { third }, 0));
             Assert.True(m_System.DeleteCard(third, false, true));
@@ -82,6 +84,39 @@ namespace WSBTests
             Assert.Null(Collection().GetCurrentCard());
             Assert.Equal(0, Collection().GetCount());
             Assert.False(Collection().SetSelectCards(new List<WSCard> { second }, 0));
+        }
+
+        private class QueueContext : SynchronizationContext
+        {
+            public readonly Queue<SendOrPostCallback> Posted = new Queue<SendOrPostCallback>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Posted.Enqueue(d);
+            }
+        }
+
+        [Fact]
+        public void OnAUIThreadANewCardReachesTheCollectionAfterTheCommandHasRun()
+        {
+            QueueContext queue = new QueueContext();
+            SynchronizationContext.SetSynchronizationContext(queue);
+            WSSystem uiSystem = new WSSystem(new WSProduct(WRECOG_CharSet.RECOG_CHARSET_ENG, true));
+            SynchronizationContext.SetSynchronizationContext(null);
+            uiSystem.OpenProject(m_strFolder);
+            uiSystem.GetGlobalObj().CardCollection.SetCurrentCategory(uiSystem.GetCurrProject().AddCategory("Business"));
+            int iSaved = 0;
+            uiSystem.GetEvent().OnCardCollectionChange += (s, e) => iSaved++;
+
+            WSCard card = new WSCard(CARD_USE_FOR.NORMAL, 1, "", CARD_STATUS.TMP_NEW, CARD_SIDE_TYPE.NORMAL_CARD, CARD_CREATE_TYPE.TMPNEW);
+            uiSystem.AddCard(ref card, false, true);
+            Assert.NotEqual(0, card.CardID);
+            Assert.Equal(0, uiSystem.GetGlobalObj().CardCollection.GetCount());
+            Assert.Equal(0, iSaved);
+
+            queue.Posted.Dequeue()(null);
+            Assert.Same(card, uiSystem.GetGlobalObj().CardCollection.GetCurrentCard());
+            Assert.Equal(1, iSaved);
         }
 
         [Fact]
@@ -160,14 +195,18 @@ namespace WSBTests
         }
 
         [Fact]
-        public void WriteLogAppendsLinesAndTheNameOrderRaisesTheOptionEvent()
+        public void WriteLogAppendsLines()
         {
             m_System.WriteLog("WEdit.log", WSBUtility.LOG_LEVEL.DEBUG, "first");
             m_System.WriteLog("WEdit.log", WSBUtility.LOG_LEVEL.DEBUG, "second");
             string[] lines = File.ReadAllLines(Path.Combine(m_strFolder, "WEdit.log"));
             Assert.Equal(2, lines.Length);
             Assert.EndsWith("[DEBUG] second", lines[1]);
+        }
 
+        [Fact]
+        public void ChangingTheNameOrderRaisesTheGeneralOptionEvent()
+        {
             int iRaised = 0;
             m_System.GetEvent().OnGeneralOptionModify += (s, e) => iRaised++;
             try
