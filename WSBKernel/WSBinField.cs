@@ -109,7 +109,7 @@ namespace WSBKernel
         public CARDSIDE Side = CARDSIDE.CardFront;
         public WRECOG_CharSet RegCharSet = WRECOG_CharSet.RECOG_CHARSET_ENG;
 
-        public WSBinField Clone()
+        internal WSBinField Clone()
         {
             WSBinField aBin = (WSBinField)MemberwiseClone();
             if (Rectangle != null)

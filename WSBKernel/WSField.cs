@@ -94,7 +94,7 @@ namespace WSBKernel
             return "https://maps.google.com/maps?q=" + Uri.EscapeDataString(strAddress);
         }
 
-        public WSField Clone()
+        internal WSField Clone()
         {
             WSField aField = new WSField(m_FieldID, m_strValue);
             if (m_BinInfo != null)

@@ -24,12 +24,12 @@ namespace WSBKernel
             m_Fields[cate] = field;
         }
 
-        public IEnumerable<WSField> GetFields()
+        internal IEnumerable<WSField> GetFields()
         {
             return m_Fields.Values;
         }
 
-        public WSGroup Clone()
+        internal WSGroup Clone()
         {
             WSGroup aGroup = (WSGroup)MemberwiseClone();
             aGroup.m_Fields = new Dictionary<WCFieldCateID, WSField>();

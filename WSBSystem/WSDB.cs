@@ -31,12 +31,12 @@ namespace WSBSystem
             return true;
         }
 
-        public bool DeleteCard(int iDBID, int iCardID)
+        internal bool DeleteCard(int iDBID, int iCardID)
         {
             return GetProjectStore(iDBID).Remove(iCardID);
         }
 
-        public List<WSCard> GetCards(int iDBID, int iCategoryID)
+        internal List<WSCard> GetCards(int iDBID, int iCategoryID)
         {
             return GetProjectStore(iDBID).Values.Where(c => c.CategoryID == iCategoryID).OrderBy(c => c.CardID).Select(c => c.Clone(false)).ToList();
         }
