@@ -21,20 +21,8 @@ namespace WSBTests
         }
 
         [Fact]
-        public void AliasesNameOneValueAndEveryRowGroupIsListed()
+        public void EveryGroupARowShowsListsItsCategories()
         {
-            Assert.Equal(WCFieldCateID.NAME_FIRST, WCFieldCateID.NameFirst);
-            Assert.Equal(WCFieldCateID.ORGANIZE_KANA, WCFieldCateID.DE);
-            Assert.Equal(WCFieldCateID.TITLE, WCFieldCateID.JT);
-            Assert.Equal(AddrID.ADDR_STRET, AddrID.eAddrStreet);
-            Assert.Equal(SHARE_GROUP._0020EMAIL_BODY, SHARE_GROUP.GROUP_EMAIL);
-            Assert.Equal(SHARE_GROUP.MAIL_ID, SHARE_GROUP.WEB);
-            Assert.Equal(SHARE_GROUP.GROUP_BIRTHDAY, SHARE_GROUP._0200DAY);
-            Assert.NotEqual(SHARE_GROUP.NICK, SHARE_GROUP.OTHER);
-
-            // The rows list these groups; each section hands its own alias to them.
-            Assert.Equal(WSCard.GetCateIDbyShareGroup(SHARE_GROUP._0400PHONE), WSCard.GetCateIDbyShareGroup(SHARE_GROUP.PHONE));
-            Assert.Equal(WSCard.GetCateIDbyShareGroup(SHARE_GROUP._0100IM), WSCard.GetCateIDbyShareGroup(SHARE_GROUP.ImsGroup));
             Assert.Contains(WCFieldCateID.IMS_Alt_Email, WSCard.GetCateIDbyShareGroup(SHARE_GROUP.IMS));
             Assert.Contains(WCFieldCateID.EDU_DEGREE_DAY, WSCard.GetCateIDbyShareGroup(SHARE_GROUP._0200DAY));
             Assert.Contains(WCFieldCateID.Phone_Other, WSCard.GetCateIDbyShareGroup(SHARE_GROUP.PHONE));

@@ -61,6 +61,18 @@ namespace WSBTests
         }
 
         [Fact]
+        public void EachSectionsCategoriesHaveDistinctDisplayNames()
+        {
+            foreach (SHARE_GROUP group in new[] { SHARE_GROUP.PHONE, SHARE_GROUP.EMAIL, SHARE_GROUP.WEB, SHARE_GROUP.IMS, SHARE_GROUP.TIME_BIRTHDAY_MEMO, SHARE_GROUP.ADDRESS, SHARE_GROUP.NICK })
+            {
+                List<string> listName = WSCard.GetCateIDbyShareGroup(group).ConvertAll(cate => m_System.GetDisplayCard().CateName(cate));
+                Assert.NotEmpty(listName);
+                Assert.DoesNotContain("", listName);
+                Assert.Equal(listName.Count, new HashSet<string>(listName).Count);
+            }
+        }
+
+        [Fact]
         public void AddAndDeleteCardRaiseTheirEventsAndMoveTheCurrentCard()
         {
             WSCard first = AddNewCard();
