@@ -11,7 +11,8 @@ namespace WSAEditApp
     /// <summary>
     /// The shortest program that sets the edit view going, as the main program would: the system
     /// with an English product, a project in the folder given (the current folder when none), two
-    /// categories, and one window with the edit view's parts and the commands that reach them.
+    /// categories, and one window with the edit view's parts, the commands that reach them and the
+    /// general option of the name order.
     /// </summary>
     public static class Program
     {
@@ -53,6 +54,12 @@ namespace WSAEditApp
             }
             aMenu.Items.Add(aCategoryMenu);
 
+            MenuItem aOptionMenu = new MenuItem { Header = "_Options" };
+            MenuItem aNameOrderItem = new MenuItem { Header = "_Family name first", IsCheckable = true, IsChecked = aSystem.GetProduct().IsFamilyNameFirst };
+            aNameOrderItem.Click += (sender, e) => aSystem.GetProduct().IsFamilyNameFirst = aNameOrderItem.IsChecked;
+            aOptionMenu.Items.Add(aNameOrderItem);
+            aMenu.Items.Add(aOptionMenu);
+
             StackPanel aToolBars = new StackPanel { Orientation = Orientation.Horizontal };
             aToolBars.Children.Add(new WEditToolBar());
             aToolBars.Children.Add(new ImageEdit_ToolBar());
@@ -71,6 +78,11 @@ namespace WSAEditApp
             aRoot.Children.Add(aMenu);
             aRoot.Children.Add(aToolBars);
             aRoot.Children.Add(aViews);
+
+            // The host's part: outside edit mode (after Back) the edit view's parts are not usable
+            // until Card > Edit enters edit mode again.
+            aToolBars.IsEnabled = aViews.IsEnabled = false;
+            aSystem.GetEvent().OnViewModeSwitch += (sender, e) => aToolBars.IsEnabled = aViews.IsEnabled = e.CurrentVM == ViewMode.EDIT_MODE;
 
             Window aWindow = new Window { Title = "WSAEdit", Width = 1100, Height = 750, Content = aRoot };
             // Every part has hooked its events once the window is shown; the program then enters

@@ -17,6 +17,7 @@ namespace WSBSystem
     {
         public const string SETTING_FILE = "Project.setting";
         public const string USERDEFINE_SECTION = "UserDefine";
+        public const string PROJECT_SECTION = "Project";
         private readonly WSProject m_Project;
 
         internal WSProjectSetting(WSProject rProject)
@@ -55,11 +56,18 @@ namespace WSBSystem
             Folder = strFolder;
             DBID = iDBID;
             m_Setting = new WSProjectSetting(this);
+            string strReadOnly;
+            GetSettingValue(WSProjectSetting.SETTING_FILE, WSProjectSetting.PROJECT_SECTION, "ReadOnly", out strReadOnly);
+            IsReadOnly = strReadOnly == "1";
         }
 
         public string Folder { get; private set; }
         public int DBID { get; private set; }
-        public bool IsReadOnly { get; set; }
+        /// <summary>
+        /// Key ReadOnly in [Project] of Project.setting, 1 meaning read-only; read when the project
+        /// is opened.
+        /// </summary>
+        public bool IsReadOnly { get; private set; }
         public List<WSCategory> Categories { get; private set; } = new List<WSCategory>();
 
         public WSCategory AddCategory(string strName)

@@ -26,7 +26,18 @@ namespace WSAEdit
         private void ImageEdit_Loaded(object sender, RoutedEventArgs e)
         {
             if (WSSystem.GetSystem() != null)
+            {
                 WSSystem.GetSystem().GetEvent().OnMsgPassFieldtoImageofEdit += new WSEvent.EventPassInEdit(OnMsgPassFieldtoImageofEdit);
+                WSSystem.GetSystem().GetEvent().OnCardSelectedChange += new WSEvent.EventCardSelectedChange(ImageEdit_OnCardSelectedChange);
+            }
+        }
+
+        /// <summary>
+        /// Previous/Next, a tag click and the arrow keys select another card: its scans are shown.
+        /// </summary>
+        private void ImageEdit_OnCardSelectedChange(object sender, CardSelectChangeEventArgs e)
+        {
+            LoadCardImage();
         }
 
         private void OnMsgPassFieldtoImageofEdit(object sender, EditViewEventArgs e)

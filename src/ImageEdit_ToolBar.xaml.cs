@@ -28,7 +28,10 @@ namespace WSAEdit
         /// </summary>
         private void BN_RecognizeAgain_Click(object sender, RoutedEventArgs e)
         {
-            if (WSSystem.GetSystem() != null && xGrobal.GetGlobal() != null && xGrobal.GetGlobal().m_currentCardTemp != null)
+            // The card being edited is the collection's current card; an empty category has none,
+            // although the last clone stays in m_currentCardTemp.
+            if (WSSystem.GetSystem() != null && xGrobal.GetGlobal() != null && xGrobal.GetGlobal().m_currentCardTemp != null
+                && WSSystem.GetSystem().GetGlobalObj().CardCollection.GetCurrentCard() != null)
             {
                 WSSystem.GetSystem().GetEvent().NotifyPassEventImageToFieldofEdit(this, xGrobal.wParamMem.RecognitionAgain, xGrobal.lParamMem.Start);
                 WSBRecog.WSRecogEngine.RecognizeCard(xGrobal.GetGlobal().m_currentCardTemp, WSSystem.GetSystem().GetProduct().GetDefaultKernelCharset());

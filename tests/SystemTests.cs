@@ -190,8 +190,11 @@ namespace WSBTests
             project.SetSettingValue("TextFont.setting", "FontSize", "TagView", "10");
             project.SetSettingValue("TextFont.setting", "FontSize", "EditPanel", "15");
             project.SetSettingValue(WSProjectSetting.SETTING_FILE, WSProjectSetting.USERDEFINE_SECTION, "Field2", "Hobby");
+            project.SetSettingValue(WSProjectSetting.SETTING_FILE, WSProjectSetting.PROJECT_SECTION, "ReadOnly", "1");
+            Assert.False(project.IsReadOnly);
 
             WSProject reopened = m_System.OpenProject(m_strFolder);
+            Assert.True(reopened.IsReadOnly);
             string strValue;
             Assert.True(reopened.GetSettingValue("TextFont.setting", "FontSize", "EditPanel", out strValue));
             Assert.Equal("15", strValue);
