@@ -133,17 +133,17 @@ namespace WSAEdit
                                         m_TagViewTagItem.Foreground = System.Windows.Media.Brushes.DarkGoldenrod;
                                     }
                                     m_TagViewTagItem.Content = aTag;
-                                    // This binds FontSize to an element named slider_FontSize,
-                                    // which is resolved by name in this control's scope. Here the
-                                    // item keeps whatever the binding yields until
-                                    // SentFontChangeMsg sets FontSize directly.
                                     System.Windows.Data.Binding slider_Value_BindToFontSize = new System.Windows.Data.Binding();
                                     slider_Value_BindToFontSize.ElementName = "slider_FontSize";
                                     slider_Value_BindToFontSize.Path = new PropertyPath("Value");
                                     m_TagViewTagItem.SetBinding(TagViewTagItem.FontSizeProperty, slider_Value_BindToFontSize);
+                                    // As in AddData, the shared tag size replaces the slider
+                                    // binding, and every item gets that size and the common width.
+                                    m_TagViewTagItem.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeTag;
                                     if (WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.GetCurrentCard().CardID == m_TagViewTagItem.aCard.CardID)
                                         m_TagViewTagItem.IsChecked = new bool?(true);
                                     Wrap_NameAdder.Children.Add(m_TagViewTagItem);
+                                    SentFontChangeMsg();
                                 }
                             }
                             break;
@@ -361,8 +361,8 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Left and Right move the selection to the neighbouring tag and notify the other views. Up
-        /// and Down currently change nothing.
+        /// Left and Right save the card being left, then move the selection to the neighbouring tag
+        /// and notify the other views. Up and Down currently change nothing.
         /// </summary>
         private void ScrollViewer_PreKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
@@ -381,6 +381,10 @@ namespace WSAEdit
                                 // loop goes on.
                                 if (preItem != null)
                                 {
+                                    // As a tag click does, the card being left is saved first. An
+                                    // untouched new card is dropped then and its tag removed, so
+                                    // the loop is left right after this selection.
+                                    WSBSystem.WSSystem.GetSystem().GetEvent().NotifyPassEventTagToFieldofEdit(this, xGrobal.wParamMem.DataSave, null);
                                     preItem.IsChecked = new bool?(true);
                                     newCardList = new System.Collections.Generic.List<WSBKernel.WSCard>();
                                     newCardList.Add(preItem.aCard);
@@ -407,6 +411,7 @@ namespace WSAEdit
                             // the last item, Right does nothing.
                             if (next == true)
                             {
+                                WSBSystem.WSSystem.GetSystem().GetEvent().NotifyPassEventTagToFieldofEdit(this, xGrobal.wParamMem.DataSave, null);
                                 TagItem.IsChecked = new bool?(true);
                                 newCardList = new System.Collections.Generic.List<WSBKernel.WSCard>();
                                 newCardList.Add(TagItem.aCard);

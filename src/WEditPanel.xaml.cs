@@ -793,6 +793,9 @@ namespace WSAEdit
             CheckAdderBNVisibility_Name();
 
             xGrobal.GetGlobal().EnableModify(true);
+
+            // The tag shows the first name group's full name, which may now be another group's.
+            GetSystem().GetEvent().NotifyPassEventFieldToTagofEdit(this, xGrobal.wParamMem.EditFirstGroupFullName, xGrobal.GetGlobal().m_currentCardTemp.Tag);
         }
 
         private void UserControl_Organization_Delete(object sender, RoutedEventArgs e)
@@ -1061,17 +1064,15 @@ namespace WSAEdit
 
                 if (result == true)
                 {
-                    // The chosen path is kept until the next save, which attaches it to the card
-                    // as its logo.
-                    m_strLogoPath = dialog.FileName;
-
                     Button Button_Logo = sender as Button;
 
-                    Button_Logo.Content = new Image { Source = new ImageSourceConverter().ConvertFrom(m_strLogoPath) as ImageSource };
-                }
+                    Button_Logo.Content = new Image { Source = new ImageSourceConverter().ConvertFrom(dialog.FileName) as ImageSource };
 
-                // The card is marked modified even when the dialog is cancelled.
-                xGrobal.GetGlobal().EnableModify(true);
+                    // Only a chosen file that was shown is kept until the next save, which attaches
+                    // it to the card as its logo, and marks the card modified.
+                    m_strLogoPath = dialog.FileName;
+                    xGrobal.GetGlobal().EnableModify(true);
+                }
             }
             catch(Exception ex)
             {
@@ -1513,22 +1514,26 @@ namespace WSAEdit
                                     b = GetSystem().AddCard(ref m_aNewCard, false, true);
                                     break;
                                 case EditCmd.EDIT:
+                                    // As in NEW and COPY, pending edits (and a pending new card)
+                                    // are saved before the panel is rebuilt.
+                                    if (e.PreVM == WSBSystem.ViewMode.EDIT_MODE)
+                                        SaveUIDataToCurrentCard();
+
                                     InitialCurrentCard();
                                     break;
                             }
                             #endregion
 
+                            // The command is stored only after the switch, and only where a card
+                            // can be made (not in a read-only project). A save done in a case above
+                            // therefore still runs under the previous command, which is what lets a
+                            // pending new card be stored or dropped before a new one replaces it.
+                            m_EditCmd = e.Cmd;
                         }
 
                         GetSystem().GetEvent().NotifyPassEventFieldToToolBarofEdit(this, xGrobal.wParamMem.CheckPage, null);
                         GetSystem().GetEvent().NotifyPassEventFieldToImageofEdit(this, xGrobal.wParamMem.Initial, null);
                         GetSystem().GetEvent().NotifyPassEventFieldToTagofEdit(this, xGrobal.wParamMem.Initial, null);
-
-                        // The command is stored only after the switch. A save done in the NEW or
-                        // COPY case above therefore still runs under the previous command, which
-                        // is what lets a pending new card be stored or dropped before a new one
-                        // replaces it.
-                        m_EditCmd = e.Cmd;
                     }
                 }
             }

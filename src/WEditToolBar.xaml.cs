@@ -74,8 +74,9 @@ namespace WSAEdit
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 CheckPage();
-                // Set after CheckPage. The next press of the previous button reads this flag and
-                // clears it. That press takes the collection's current card instead of Last().
+                // Set after CheckPage. The previous button clears this flag before its save; a
+                // deletion during that save sets it, and that press then takes the collection's
+                // current card instead of Last().
                 m_bIsDataDelete = true;
             }
         }
@@ -167,6 +168,8 @@ namespace WSAEdit
         /// </summary>
         private void BN_PreData_Click(object sender, RoutedEventArgs e)
         {
+            m_bIsDataDelete = false;
+
             // The open record is saved before m_currentCard is replaced, so edits to the record
             // being left are stored first.
             WSSystem.GetSystem().GetEvent().NotifyPassEventToolBarToFieldofEdit(this, xGrobal.wParamMem.DataSave, null);
