@@ -73,11 +73,11 @@ namespace WSAEdit
             Adder.Grid_DataFrame.ColumnDefinitions[1].Width = xGrobal.GetGlobal().gl_cate;
             Adder.theCombo.SelectedIndex = 0;
 
+            GroupTitle.Visibility = Visibility.Visible;
+            BorderEmail.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = Visibility.Visible;
-                GroupTitle.Visibility = Visibility.Visible;
-                BorderEmail.Visibility = Visibility.Visible;
                 // The add handlers are hooked only in edit mode, so view mode can never add
                 // entries.
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);

@@ -234,6 +234,8 @@ namespace WSAEdit
                 // In edit mode the detail entries start folded. The full-address combo and the
                 // country combo are the editors, so their text boxes cannot take focus.
                 StackPanel_Detail.Visibility = System.Windows.Visibility.Collapsed; //@ 附營檢查資訊不用顯示
+                // The expand button is the one shown while the details are folded.
+                BN_HasExpanded.Visibility = System.Windows.Visibility.Collapsed;
                 country.theCombo.SelectionChanged += new SelectionChangedEventHandler(country_theCombo_SelectionChanged);
 
                 FullAddress.theCombo.SelectionChanged += new SelectionChangedEventHandler(FullAddress_theCombo_SelectionChanged);
@@ -245,6 +247,7 @@ namespace WSAEdit
             else
             {
                 StackPanel_Detail.Visibility = System.Windows.Visibility.Visible;
+                BN_HasCollapsed.Visibility = System.Windows.Visibility.Collapsed;
                 // Read-only mode hides the combo column, shows bold read-only text, and keeps the
                 // details unfolded.
                 FullAddress.Grid_DataFrame.ColumnDefinitions[1].Width = gl_z;
@@ -400,6 +403,7 @@ namespace WSAEdit
                         // m_currentCard.
                         WCFieldID eNewID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
                         m_wsField.ChangeFieldID(eNewID);
+                        xGrobal.GetGlobal().EnableModify(true);
                      
                         FullAddress.theLabel.Content = (string)(Combo_FieldCatID.SelectedValue);
                     }

@@ -119,6 +119,8 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
             zip.theText.TextChanged += new TextChangedEventHandler(theText_TextChanged_zip);
             country.theCombo.SelectionChanged += new SelectionChangedEventHandler(country_theCombo_SelectionChanged);
 
+            GroupTitle.Visibility = Visibility.Visible;
+            BorderAddress.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode == true)
             {
                 street.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
@@ -127,8 +129,6 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
                 zip.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 country.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 StackPanelAdder.Visibility = Visibility.Visible;
-                GroupTitle.Visibility = Visibility.Visible;
-                BorderAddress.Visibility = Visibility.Visible;
             }
             else 
             {
@@ -140,6 +140,8 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
         }
         private void InitialFullAddressSpellMethod(int iSpellMethods)
         {
+            // Filled once per build: the items of the previous card are dropped first.
+            theCombo_FullAddress.Items.Clear();
             for (int i = 0; i < iSpellMethods; i++)
                 theCombo_FullAddress.Items.Add(""); 
         }
@@ -282,6 +284,7 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
                     xGrobal.GetGlobal().m_currentCardTemp.Address.RemoveAt(i);
                     StackPanelData.Children.RemoveAt(i);
                     xGrobal.GetGlobal().EnableModify(true);
+                    Check_StackAdderShow();
                     break;
                 }
                 i++;
@@ -293,13 +296,14 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
         {
             if (xGrobal.GetGlobal().m_currentCardTemp != null)
             {
-                if (StackPanelData.Children.Count < xGrobal.GetGlobal().m_currentCardTemp.Address.MaxCount)
+                // The whole adder, its parts included, is shown only in edit mode and below the cap.
+                if (StackPanelData.Children.Count < xGrobal.GetGlobal().m_currentCardTemp.Address.MaxCount && xGrobal.GetGlobal().IsEditMode)
                 {
-                    Grid_AddData.Visibility = Visibility.Visible;
+                    StackPanelAdder.Visibility = Visibility.Visible;
                 }
                 else
                 {
-                    Grid_AddData.Visibility = Visibility.Collapsed;
+                    StackPanelAdder.Visibility = Visibility.Collapsed;
                 }
             }
         }

@@ -67,11 +67,11 @@ namespace WSAEdit
             
             Adder.theCombo.SelectedIndex = 0;
 
+            GroupTitle.Visibility = Visibility.Visible;
+            BorderDate.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = Visibility.Visible;
-                GroupTitle.Visibility = Visibility.Visible;
-                BorderDate.Visibility = Visibility.Visible;
                 // Column 0 is zeroed a second time here; column 2 is hidden only in edit mode.
                 Adder.Grid_DataFrame.ColumnDefinitions[0].Width = ZeroWidth;
                 Adder.Grid_DataFrame.ColumnDefinitions[2].Width = ZeroWidth;
@@ -130,10 +130,15 @@ namespace WSAEdit
 
         private void FieldAdd()
         {
-            // SelectionBoxItem holds the text shown in the closed combo. The date comes from
-            // DisplayDate, not from the typed text.
+            // SelectionBoxItem holds the text shown in the closed combo. The date is the chosen
+            // one: the picker's selection (a calendar click, or typed text that the picker read as
+            // it lost focus), else the typed text that Tab adds before the picker reads it.
             string strCurrentFieldID = Adder.theCombo.SelectionBoxItem.ToString();
-            System.DateTime Date = Adder.theDate.DisplayDate;
+            System.DateTime Date;
+            if (Adder.theDate.SelectedDate.HasValue)
+                Date = Adder.theDate.SelectedDate.Value;
+            else if (!System.DateTime.TryParse(Adder.theDate.Text, out Date))
+                Date = Adder.theDate.DisplayDate;
 
             WCFieldCateID wCFieldCateID = ConvertStringToFieldCatID(strCurrentFieldID);
             // A fresh field ID is taken from the temporary card for the chosen category before the

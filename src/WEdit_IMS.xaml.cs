@@ -89,11 +89,11 @@ namespace WSAEdit
 
             Adder.theCombo.SelectedIndex = 0;
 
+            GroupTitle.Visibility = System.Windows.Visibility.Visible;
+            BorderIms.Visibility = System.Windows.Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = System.Windows.Visibility.Visible;
-                GroupTitle.Visibility = System.Windows.Visibility.Visible;
-                BorderIms.Visibility = System.Windows.Visibility.Visible;
 
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_IMSAdd);

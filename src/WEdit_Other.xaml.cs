@@ -75,11 +75,11 @@ namespace WSAEdit
             CN.Grid_DataFrame.ColumnDefinitions[1].Width = Zero;
             CN.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
             Adder.theCombo.SelectedIndex = 0;
+            GroupTitle.Visibility = System.Windows.Visibility.Visible;
+            BorderOther.Visibility = System.Windows.Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = System.Windows.Visibility.Visible;
-                GroupTitle.Visibility = System.Windows.Visibility.Visible;
-                BorderOther.Visibility = System.Windows.Visibility.Visible;
                 Adder.theText.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_OtherAdd);
             }
@@ -98,7 +98,7 @@ namespace WSAEdit
         {
             WSBKernel.WSField aField = xGrobal.GetGlobal().m_currentCardTemp.CorprationNum;
             // In edit mode the company row is always shown, with a new empty field given to the card
-            // when it has none; in view mode it is filled only if the card has one.
+            // when it has none; in view mode it is filled from the card's, or emptied.
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 if (aField == null) xGrobal.GetGlobal().m_currentCardTemp.CorprationNum = aField = new WSBKernel.WSField(WSBKernel.WCFieldID.RECMR_CRD_OTHER_COMPANY);  
@@ -108,6 +108,11 @@ namespace WSAEdit
             {
                 if (aField != null)
                     AddUintData_CN(ref aField);
+                else
+                {
+                    CN.SetCurrentField(ref aField);
+                    CN.theText.Text = "";
+                }
             }
 
             if (xGrobal.GetGlobal().m_currentCardTemp.NickName.Count > 0)
@@ -142,6 +147,7 @@ namespace WSAEdit
             m_WEditUintData.SetCurrentShareGroup(GetCurerntShareGroup());
             m_WEditUintData.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData);
+            Check_StackAdderShow();
             Adder.theText.Text = "";
         }
 
@@ -150,8 +156,7 @@ namespace WSAEdit
             CN.SetCurrentShareGroup(GetCurerntShareGroup());
             CN.SetCurrentField(ref wsField);
             
-            // The adder's visibility is recalculated only here; adding a nickname does not recheck
-            // the NickName.MaxCount limit.
+            // The adder's visibility is recalculated here and after each nickname row.
             Check_StackAdderShow();
             Adder.theText.Text = "";
         }

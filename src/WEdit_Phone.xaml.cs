@@ -69,11 +69,11 @@ namespace WSAEdit
             // Defaults the new number's category to the first listed phone category.
             this.Adder.theCombo.SelectedIndex = 0;
 
+            this.GroupTitle.Visibility = Visibility.Visible;
+            this.BorderPhone.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 this.Adder.Visibility = Visibility.Visible;
-                this.GroupTitle.Visibility = Visibility.Visible;
-                this.BorderPhone.Visibility = Visibility.Visible;
             }
             else
             {

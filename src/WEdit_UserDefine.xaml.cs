@@ -23,14 +23,13 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Only the most recently built row is tracked, so a font change resizes the label column
-        /// of the last user-defined row alone.
+        /// A font change resizes the label column of every user-defined row.
         /// </summary>
         private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
         {
-            if (null != m_WEditUintControl)
+            foreach (WEditUintControl aRow in StackPanelData.Children)
                 // 應該是跟 Middle Name 的寬度一樣
-                m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
+                aRow.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
         }
 
         /// <summary>
@@ -47,13 +46,10 @@ namespace WSAEdit
             System.Collections.Generic.List<WSBKernel.WCFieldCateID> listIDs = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.USER_DEFINE);
             GroupTitle.Focusable = false;
 
-            // Outside edit mode the title and border keep whatever visibility they had; an empty
-            // definition list still collapses them below.
-            if (xGrobal.GetGlobal().IsEditMode)
-            {
-                this.GroupTitle.Visibility = Visibility.Visible;
-                this.BorderUserDefine.Visibility = Visibility.Visible;
-            }
+            // The title and border are shown again whatever the mode; an empty definition list
+            // collapses them below.
+            this.GroupTitle.Visibility = Visibility.Visible;
+            this.BorderUserDefine.Visibility = Visibility.Visible;
             this.InitialUIData_UserDefine();
         }
 
@@ -65,11 +61,9 @@ namespace WSAEdit
 
         private WEditUintControl m_WEditUintControl = null;
         /// <summary>
-        /// Walks the project's valid user-defined definitions (j) alongside the card's stored
-        /// fields (i). A stored field is shown only when its FieldID matches the current
-        /// definition, and i advances only on a match. Any definition with no matching stored field
-        /// gets a new empty field appended to the card, so after the loop the card holds at least
-        /// one field per definition.
+        /// Shows one row per valid user-defined definition, in the definitions' order, bound to the
+        /// card's field with that definition's FieldID. A definition the card has no field for gets
+        /// a new empty field appended to the card.
         /// </summary>
         private void InitialUIData_UserDefine()
         {
@@ -78,30 +72,18 @@ namespace WSAEdit
             if (Item.Count != 0)
             {
                 int iLength = xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count;
-                // Example: definitions A,B,C and card fields A,C. A matches (i=1); B does not
-                // match C, so B is appended; C then matches (i=2). The card ends as A,C,B while
-                // rows show A,B,C.
-                for (int i = 0, j = 0; j < Item.Count; j++)
+                for (int j = 0; j < Item.Count; j++)
                 {
+                    // Each definition is matched by FieldID anywhere in the card's list.
+                    int i = 0;
+                    while (i < xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count
+                        && (null == xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i] || xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i].FieldID != Item[j].FieldID))
+                        i++;
+
                     if (i < xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count)
                     {
-                        // A null stored field at position i matches nothing and i never advances
-                        // past it, so no row or new field is made for that definition.
-                        if (null != xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i])
-                        {
-                            WSBKernel.WSField wsf = xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i];
-                            if (wsf.FieldID == Item[j].FieldID)
-                            {
-                                this.AddUintData(ref wsf, Item[j].Name);
-                                i++;
-                            }
-                            else
-                            {
-                                WSBKernel.WSField wsfAdd = new WSBKernel.WSField(Item[j].FieldID);
-                                xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Add(wsfAdd);
-                                this.AddUintData(ref wsfAdd, Item[j].Name);
-                            }
-                        }
+                        WSBKernel.WSField wsf = xGrobal.GetGlobal().m_currentCardTemp.UserDefine[i];
+                        this.AddUintData(ref wsf, Item[j].Name);
                     }
                     else
                     {

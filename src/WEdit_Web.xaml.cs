@@ -56,11 +56,11 @@ namespace WSAEdit
             Adder.Grid_DataFrame.ColumnDefinitions[1].Width = xGrobal.GetGlobal().gl_cate;
             Adder.theCombo.SelectedIndex = 0;
 
+            GroupTitle.Visibility = Visibility.Visible;
+            BorderWeb.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = Visibility.Visible;
-                GroupTitle.Visibility = Visibility.Visible;
-                BorderWeb.Visibility = Visibility.Visible;
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_WebAdd);
             }
