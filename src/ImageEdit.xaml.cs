@@ -32,6 +32,17 @@ namespace WSAEdit
             }
         }
 
+        private void ImageEdit_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (WSSystem.GetSystem() != null)
+            {
+                WSSystem.GetSystem().GetEvent().OnMsgPassFieldtoImageofEdit -= new WSEvent.EventPassInEdit(OnMsgPassFieldtoImageofEdit);
+                WSSystem.GetSystem().GetEvent().OnCardSelectedChange -= new WSEvent.EventCardSelectedChange(ImageEdit_OnCardSelectedChange);
+            }
+        }
+
         /// <summary>
         /// Previous/Next, a tag click and the arrow keys select another card: its scans are shown.
         /// </summary>

@@ -40,8 +40,8 @@ namespace WSAEdit
 
         private void TagView_Loaded(object sender, RoutedEventArgs e)
         {
-            // Handlers are hooked only when the system object exists, and they are hooked on every
-            // Loaded event, so loading the control again adds another copy of each.
+            // Handlers are hooked only when the system object exists. They are hooked on every
+            // Loaded event and unhooked on Unloaded, so a control loaded again holds one of each.
             if (WSBSystem.WSSystem.GetSystem() != null)
             {
                 WSBSystem.WSSystem.GetSystem().GetEvent().OnMsgPassFieldtoTagofEdit += new WSBSystem.WSEvent.EventPassInEdit(OnMsgPassFieldtoTagofEdit);
@@ -50,6 +50,18 @@ namespace WSAEdit
                 GetTagItemStringContainer();
             }
 
+        }
+
+        private void TagView_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (WSBSystem.WSSystem.GetSystem() != null)
+            {
+                WSBSystem.WSSystem.GetSystem().GetEvent().OnMsgPassFieldtoTagofEdit -= new WSBSystem.WSEvent.EventPassInEdit(OnMsgPassFieldtoTagofEdit);
+                WSBSystem.WSSystem.GetSystem().GetEvent().OnCardSelectedChange -= new WSBSystem.WSEvent.EventCardSelectedChange(TagView_OnCardSelectedChange);
+                WSBSystem.WSSystem.GetSystem().GetEvent().OnCardDeleted -= new WSBSystem.WSEvent.EventCard(TagView_OnCardDeleted);
+            }
         }
 
         /// <summary>
@@ -185,8 +197,9 @@ namespace WSAEdit
                             }
                             else
                             {
-                                // Outside edit view the whole list is built again from the
-                                // collection without first being cleared.
+                                // Outside edit view the whole list is cleared and built again
+                                // from the collection, as Initial does.
+                                ReleaseElements();
                                 InitialElement();
                             }
                             break;
@@ -302,9 +315,10 @@ namespace WSAEdit
                         SentFontChangeMsg();
                     }
                 }
-                // Scrolling back to the current offset keeps the view where it was while the font
-                // size changes.
+                // Ctrl+wheel zooms: the wheel is marked handled, so the view stays where it was
+                // while the font size changes instead of scrolling as well.
                 ScrollViewer_Tag.ScrollToVerticalOffset(ScrollViewer_Tag.VerticalOffset);
+                e.Handled = true;
             }
         }
 
@@ -329,10 +343,12 @@ namespace WSAEdit
         {
             // GDI+ measures with a 1x1 bitmap as the drawing surface; the width is cut down to a
             // whole number of pixels.
-            using (System.Drawing.Graphics image = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics image = System.Drawing.Graphics.FromImage(bitmap))
+            using (System.Drawing.Font font = new System.Drawing.Font(this.FontFamily.Source, xGrobal.GetGlobal().g_GrobalFontSizeTag, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
             {
                 string aa = this.FontFamily.Source;
-                System.Drawing.SizeF printSize = image.MeasureString(m_MaxString, new System.Drawing.Font(this.FontFamily.Source, xGrobal.GetGlobal().g_GrobalFontSizeTag, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel));
+                System.Drawing.SizeF printSize = image.MeasureString(m_MaxString, font);
 
                 return (int)printSize.Width;
             }

@@ -36,10 +36,19 @@ namespace WSAEdit
                     // Combo items follow GetCateIDbyShareGroup order, and
                     // ConvertStringToFieldCatID relies on the same names.
                     List<WCFieldCateID> wcFieldCateIDs = WSCard.GetCateIDbyShareGroup(SHARE_GROUP.GROUP_EMAIL);
+                    Adder.theCombo.Items.Clear();
                     for (int i = 0; i < wcFieldCateIDs.Count; i++)
                         Adder.theCombo.Items.Add(WSBSystem.WSSystem.GetSystem().GetDisplayCard().CateName(wcFieldCateIDs[i]).ToString());
                 }
             }
+        }
+
+        private void WEdit_Email_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
@@ -80,7 +89,9 @@ namespace WSAEdit
                 Adder.Visibility = Visibility.Visible;
                 // The add handlers are hooked only in edit mode, so view mode can never add
                 // entries.
+                Adder.theText.PreviewKeyDown -= new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
+                Adder.theText.LostFocus -= new RoutedEventHandler(theText_LostFocus_EmailAdd);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_EmailAdd);
             }
             else

@@ -11,8 +11,8 @@ namespace WSAEdit
     public partial class WEditGroupAdder : Button
     {
         /// <summary>
-        /// Subscribes at construction and takes the current edit font size so the button matches
-        /// other rows from the start.
+        /// Subscribes at construction and takes the current edit font size, 2 points smaller as
+        /// after a change, so the button matches other rows from the start.
         /// </summary>
         public WEditGroupAdder()
         {
@@ -21,8 +21,27 @@ namespace WSAEdit
             {
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += OnTextFontChange;
 
-                BN_GroupAdder.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeEdit;
+                BN_GroupAdder.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeEdit - 2;
             }
+        }
+
+        private void WEditGroupAdder_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            if (null != xGrobal.GetGlobal())
+            {
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= OnTextFontChange;
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += OnTextFontChange;
+            }
+        }
+
+        private void WEditGroupAdder_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            if (null != xGrobal.GetGlobal())
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= OnTextFontChange;
         }
 
         private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)

@@ -39,10 +39,11 @@ namespace WSAEdit
 
         ~WEditPanel()
         {
-            if (xGrobal.GetGlobal() != null)
+            if (xGrobal.GetGlobal() != null && GetSystem() != null && GetSystem().GetCurrProject() != null)
             { 
               // Font sizes are written back to the settings file when the panel is finalized. This
-              // runs on the finalizer thread at an unspecified time.
+              // runs on the finalizer thread at an unspecified time, and only while a system with a
+              // current project is there to take them.
               GetSystem().GetCurrProject().SetSettingValue("TextFont.setting", "FontSize", "EditPanel", xGrobal.GetGlobal().g_GrobalFontSizeEdit.ToString());
               GetSystem().GetCurrProject().SetSettingValue("TextFont.setting", "FontSize", "TagView", xGrobal.GetGlobal().g_GrobalFontSizeTag.ToString());
             }
@@ -80,6 +81,22 @@ namespace WSAEdit
                 //  最大字串取得
                 m_MaxFieldString = GeMaxCateString();
                 SentFontChangeMsg();
+            }
+        }
+
+        public void WEditPanel_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (GetSystem() != null)
+            {
+                GetSystem().GetEvent().OnViewModeSwitch -= new WSEvent.EventSwitchModeChange(OnViewModeSwitch);
+                GetSystem().GetEvent().OnMsgPassImagetoFieldofEdit -= new WSEvent.EventPassInEdit(OnMsgPassImagetoFieldofEdit);
+                GetSystem().GetEvent().OnMsgPassTagtoFieldofEdit -= new WSEvent.EventPassInEdit(OnMsgPassTagtoFieldofEdit);
+                GetSystem().GetEvent().OnMsgPassToolBartoFieldofEdit -= new WSEvent.EventPassInEdit(OnMsgPassToolBartoFieldofEdit);
+                GetSystem().GetEvent().OnCardCollectionChange -= new WSEvent.EventCardCollectionChange(WEditPanel_OnCardCollectionChange);
+                GetSystem().GetEvent().OnCategoryChange -= new WSEvent.EventCategoryChange(WEditPanel_OnCategoryChange);
+                GetSystem().GetEvent().OnCardSelectedChange -= new WSEvent.EventCardSelectedChange(WEditPanel_OnCardSelectedChange);
             }
         }
 
@@ -197,7 +214,9 @@ namespace WSAEdit
                     if (aCurrentCard != null)
                     {
                         // All edits work on a clone. The card in the collection is untouched until
-                        // SaveUIDataToCurrentCard copies the clone back.
+                        // SaveUIDataToCurrentCard copies the clone back into m_currentCard, which
+                        // is therefore the card the clone was taken from.
+                        xGrobal.GetGlobal().m_currentCard = aCurrentCard;
                         xGrobal.GetGlobal().m_currentCardTemp = aCurrentCard.Clone(false);
                         // These caps come from the card. AddList and the adder-button checks use
                         // them as the number of group slots.
@@ -1024,9 +1043,11 @@ namespace WSAEdit
                             else if (iUpNormalCount == 0)
                             {
                                 // Inserting at names + organizations puts the new organization
-                                // after every existing group in the upper panel.
+                                // after every existing group in the upper panel. In a full upper
+                                // panel it goes first among the lower panel's organizations, after
+                                // the names there.
                                 if (StackPanel_Up.ActualHeight < Grid_Pic.Height) StackPanel_Up.Children.Insert(iUpNameCount + iUpOrganizeCount, m_WEdit_Organize);
-                                else StackPanel_Down.Children.Insert(0, m_WEdit_Organize);
+                                else StackPanel_Down.Children.Insert(iDownNameCount, m_WEdit_Organize);
                             }
                             else
                             {
@@ -1104,9 +1125,10 @@ namespace WSAEdit
                     }
                 }      
              
-                // Scrolling to the current offset keeps the view in place when Ctrl+wheel is used
-                // for zooming.
+                // Ctrl+wheel zooms: the wheel is marked handled, so the view stays at its offset
+                // instead of scrolling as well.
                 ScrollView_Group.ScrollToVerticalOffset(ScrollView_Group.VerticalOffset);
+                e.Handled = true;
             }           
         }
 
@@ -1134,13 +1156,15 @@ namespace WSAEdit
         public int GetMaxUILength(string strMaxString, int iFontSize)
         {
             System.Drawing.SizeF cur_size;
-            using (System.Drawing.Graphics graphicsObject = System.Drawing.Graphics.FromImage(new System.Drawing.Bitmap(1, 1)))
+            using (System.Drawing.Bitmap bitmapObject = new System.Drawing.Bitmap(1, 1))
+            using (System.Drawing.Graphics graphicsObject = System.Drawing.Graphics.FromImage(bitmapObject))
+            using (System.Drawing.Font fontObject = new System.Drawing.Font(this.FontFamily.Source, iFontSize, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel))
             {
                 string strTemp = this.FontFamily.Source;
 
                 // The text is measured in bold at iFontSize pixels using the control's font
                 // family, through a 1x1 GDI+ bitmap. The result is truncated to whole pixels.
-                cur_size = graphicsObject.MeasureString(strMaxString, new System.Drawing.Font(this.FontFamily.Source, iFontSize, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel));
+                cur_size = graphicsObject.MeasureString(strMaxString, fontObject);
             }
             return (int)cur_size.Width;
         }

@@ -37,6 +37,18 @@ namespace WSAEdit
             
         }
 
+        private void WEdit_Panel_Unload(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (GetSystem() != null)
+            {
+                GetSystem().GetEvent().OnCardDeleted -= new WSEvent.EventCard(WEditPanel_OnCardDeleted);
+                GetSystem().GetEvent().OnViewModeSwitch -= new WSEvent.EventSwitchModeChange(OnViewModeSwitch);
+                GetSystem().GetEvent().OnMsgPassFieldtoToolBarofEdit -= new WSEvent.EventPassInEdit(WEditToolBar_OnMsgPassFieldtoToolBarofEdit);
+            }
+        }
+
         
 
         public WSSystem GetSystem()

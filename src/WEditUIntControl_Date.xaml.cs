@@ -32,12 +32,20 @@ namespace WSAEdit
             if (xGrobal.GetGlobal() != null)
             {
                 // Only done when the global object exists. The handler is added on every Loaded
-                // and never removed, so a reloaded control subscribes again.
+                // and removed on Unloaded, so a reloaded control subscribes once.
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
                 // Applies the current global size at once, because the font change event covers
                 // only later changes.
                 SetFontSize(xGrobal.GetGlobal().g_GrobalFontSizeEdit);
             }
+        }
+
+        private void WEditUintControl_Date_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
          private void SetFontSize(int iFontSize)
         {

@@ -35,6 +35,14 @@ namespace WSAEdit
             }
         }
 
+        private void WEditUintControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (null != xGrobal.GetGlobal())
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= OnTextFontChange;
+        }
+
         private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
         {
             int iFontSize = (int)e.wParam;

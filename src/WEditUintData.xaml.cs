@@ -86,6 +86,21 @@ namespace WSAEdit
             InitialElement();
         }
 
+        private void WEditUintData_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
+        }
+
+        private void WEditUintData_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+        }
+
         private void InitialElement()
         {
             GridLength ZeroWidth = new GridLength(0, GridUnitType.Pixel);

@@ -51,6 +51,26 @@ namespace WSAEdit
                 
             InitialElement();
         }
+
+        private void WEditUintData_Complex_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            if (xGrobal.GetGlobal() != null)
+            {
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
+            }
+        }
+
+        private void WEditUintData_Complex_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+        }
+
         void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
         {
             //@FontSize

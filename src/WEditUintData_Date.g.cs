@@ -42,6 +42,21 @@ else if(DataElement.Grid_DataFrame.ColumnDefinitions[1].Width.Value!= 0)
                     InitialElement();
         }
 
+        private void WEditUintData_Date_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(WEditUintControl_OnMsgPassEditPanelInner);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(WEditUintControl_OnMsgPassEditPanelInner);
+        }
+
+        private void WEditUintData_Date_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(WEditUintControl_OnMsgPassEditPanelInner);
+        }
+
         public string GetID()
         {
             return m_strID;

@@ -77,10 +77,25 @@ namespace WSAEdit
         public WEditUintData_MailLink()
         {
             InitializeComponent();
-            // Subscribing in the constructor means every row created stays attached to the global
-            // font event.
+            // Each row subscribes to the global font event when it is constructed and unsubscribes
+            // when it is unloaded.
             xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
             InitialElement();
+        }
+
+        private void WEditUintData_MailLink_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
+        }
+
+        private void WEditUintData_MailLink_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private void InitialElement()

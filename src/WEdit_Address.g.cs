@@ -66,16 +66,26 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
                     WSBKernel.WSBinField wAddr = new WSBKernel.WSBinField();
                     wAddr.RegCharSet = WSBSystem.WSSystem.GetSystem().GetProduct().GetDefaultKernelCharset();
                     int iCountryCount = wAddr.CountryCodeCount;
+                    country.theCombo.Items.Clear();
                     for (int i = 0; i < iCountryCount; i++)
                     {
                         country.theCombo.Items.Add(wAddr.GetCountryKeyCell(i).Country);
                     }
 
                     List<WSBKernel.WCFieldCateID> List_Cate = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.GROUP_ADDRESS);
+                    theCombo_Element.Items.Clear();
                     for (int i = 0; i < List_Cate.Count; i++)
                         theCombo_Element.Items.Add(WSBSystem.WSSystem.GetSystem().GetDisplayCard().CateName(List_Cate[i]).ToString());
                 }
       
+        }
+
+        private void WEdit_Address_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
@@ -113,20 +123,30 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
             state.theLabel.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().AddrName(WSBKernel.AddrID.ADDR_STATE);
             zip.theLabel.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().AddrName(WSBKernel.AddrID.ADDR_ZIP);
             country.theLabel.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().AddrName(WSBKernel.AddrID.ADDR_COUNTRY);
+            street.theText.TextChanged -= new TextChangedEventHandler(theText_TextChanged_Street);
             street.theText.TextChanged += new TextChangedEventHandler(theText_TextChanged_Street);
+            city.theText.TextChanged -= new TextChangedEventHandler(theText_TextChanged_city);
             city.theText.TextChanged += new TextChangedEventHandler(theText_TextChanged_city);
+            state.theText.TextChanged -= new TextChangedEventHandler(theText_TextChanged_state);
             state.theText.TextChanged += new TextChangedEventHandler(theText_TextChanged_state);
+            zip.theText.TextChanged -= new TextChangedEventHandler(theText_TextChanged_zip);
             zip.theText.TextChanged += new TextChangedEventHandler(theText_TextChanged_zip);
+            country.theCombo.SelectionChanged -= new SelectionChangedEventHandler(country_theCombo_SelectionChanged);
             country.theCombo.SelectionChanged += new SelectionChangedEventHandler(country_theCombo_SelectionChanged);
 
             GroupTitle.Visibility = Visibility.Visible;
             BorderAddress.Visibility = Visibility.Visible;
             if (xGrobal.GetGlobal().IsEditMode == true)
             {
+                street.theText.LostFocus -= new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 street.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
+                city.theText.LostFocus -= new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 city.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
+                state.theText.LostFocus -= new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 state.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
+                zip.theText.LostFocus -= new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 zip.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
+                country.theText.LostFocus -= new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 country.theText.LostFocus += new System.Windows.RoutedEventHandler(theText_LostFocus_AddressAdd);
                 StackPanelAdder.Visibility = Visibility.Visible;
             }

@@ -33,8 +33,8 @@ namespace WSAEdit
 
         private void WEdit_Date_Loaded(object sender, RoutedEventArgs e)
         {
-            // The font-change handler is added on every Loaded, so a control loaded more than once
-            // receives the event several times.
+            // The font-change handler is added on every Loaded and removed on Unloaded, so a
+            // control loaded more than once receives the event once.
             if (xGrobal.GetGlobal() != null)
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
 
@@ -45,10 +45,19 @@ namespace WSAEdit
                     GroupTitle.Content = WSSystem.GetSystem().GetDisplayCard().GroupName(WSBKernel.SHARE_GROUP._0200DAY).ToString();
                     
                     List<WSBKernel.WCFieldCateID> lstCateIDs = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP._0200DAY);
+                    Adder.theCombo.Items.Clear();
                     for (int i = 0; i < lstCateIDs.Count; i++)
                         Adder.theCombo.Items.Add(WSSystem.GetSystem().GetDisplayCard().CateName(lstCateIDs[i]).ToString());
                 }
             }
+        }
+
+        private void WEdit_Date_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
@@ -76,7 +85,9 @@ namespace WSAEdit
                 Adder.Grid_DataFrame.ColumnDefinitions[0].Width = ZeroWidth;
                 Adder.Grid_DataFrame.ColumnDefinitions[2].Width = ZeroWidth;
 
+                Adder.theDate.PreviewKeyDown -= new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theDate.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
+                Adder.theDate.LostFocus -= new RoutedEventHandler(theText_LostFocus_DateAdd);
                 Adder.theDate.LostFocus += new RoutedEventHandler(theText_LostFocus_DateAdd);
             }
             else

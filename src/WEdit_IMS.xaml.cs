@@ -46,8 +46,8 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Handlers are attached on every Loaded, so reloading the control subscribes
-        /// OnTextFontChange again.
+        /// Handlers are attached on every Loaded and detached on Unloaded, so a reloaded control
+        /// subscribes OnTextFontChange once and lists each category once.
         /// </summary>
         private void WEdit_IMS_Loaded(object sender, RoutedEventArgs e)
         {
@@ -64,11 +64,20 @@ namespace WSAEdit
                     // relies on the same order and display names to map back.
                     List<WCFieldCateID> listCate = WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.ImsGroup);
 
+                    Adder.theCombo.Items.Clear();
                     for (int i = 0; i < listCate.Count; i++)
                         Adder.theCombo.Items.Add(WSBSystem.WSSystem.GetSystem().GetDisplayCard().CateName(listCate[i]).ToString());
                 }
             }
 
+        }
+
+        private void WEdit_IMS_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private SHARE_GROUP GetCurerntShareGroup()
@@ -77,8 +86,8 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Clears and rebuilds the rows from the card. The key and focus handlers are added again
-        /// on each call in edit mode, so repeated calls run FieldAdd more than once.
+        /// Clears and rebuilds the rows from the card. In edit mode the key and focus handlers are
+        /// removed and added again on each call, so each runs once.
         /// </summary>
         public void InitialElement()
         {
@@ -95,7 +104,9 @@ namespace WSAEdit
             {
                 Adder.Visibility = System.Windows.Visibility.Visible;
 
+                Adder.theText.PreviewKeyDown -= new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
+                Adder.theText.LostFocus -= new RoutedEventHandler(theText_LostFocus_IMSAdd);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_IMSAdd);
             }
             else

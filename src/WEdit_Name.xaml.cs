@@ -39,7 +39,7 @@ namespace WSAEdit
                 this.Middle.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
                 this.Last.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
             }
-            else if (this.First.Grid_DataFrame.ColumnDefinitions[1].Width.Value != 0)
+            else if (this.Full.Grid_DataFrame.ColumnDefinitions[1].Width.Value != 0)
             {
                 // In this branch Full's open column is index 1, while the other three rows still
                 // get column 0.
@@ -63,12 +63,30 @@ namespace WSAEdit
         {
             InitializeComponent();
 
-            // Handlers are attached in the constructor and never removed, so the shared events
-            // keep every instance alive.
+            // Handlers are attached in the constructor, removed on Unloaded and attached again on
+            // a later Loaded.
             WSSystem.GetSystem().GetEvent().OnGeneralOptionModify += new EventHandler(OnGeneralOptionModify_NameSpellChange);
             xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
 
             InitialElement();
+        }
+
+        private void WEdit_Name_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            WSSystem.GetSystem().GetEvent().OnGeneralOptionModify -= new EventHandler(OnGeneralOptionModify_NameSpellChange);
+            WSSystem.GetSystem().GetEvent().OnGeneralOptionModify += new EventHandler(OnGeneralOptionModify_NameSpellChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
+        }
+
+        private void WEdit_Name_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            WSSystem.GetSystem().GetEvent().OnGeneralOptionModify -= new EventHandler(OnGeneralOptionModify_NameSpellChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private WSSystem GetSystem()

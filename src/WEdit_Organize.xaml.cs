@@ -59,6 +59,21 @@ namespace WSAEdit
             InitialElement();
         }
 
+        private void WEdit_Organize_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Loaded again after an unload, the control listens again, once: the constructor's
+            // subscription is never doubled.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new EvenPassEditPanel(OnTextFontChange);
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new EvenPassEditPanel(OnTextFontChange);
+        }
+
+        private void WEdit_Organize_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Taken out of the view, the control stops listening, so the shared events do not
+            // keep it alive or keep calling it.
+            xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new EvenPassEditPanel(OnTextFontChange);
+        }
+
         private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
         {
 

@@ -28,8 +28,8 @@ namespace WSAEdit
 
         private void WEdit_Other_Loaded(object sender, RoutedEventArgs e)
         {
-            // Handlers are added on every Loaded event, so a repeated load fills the category
-            // combo again.
+            // Handlers are added on every Loaded event and removed on Unloaded; a repeated load
+            // empties the category combo before filling it again.
             if (xGrobal.GetGlobal() != null)
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += new xEvent.EvenPassEditPanel(OnTextFontChange);
             
@@ -40,12 +40,21 @@ namespace WSAEdit
                     // The adder's combo lists the NICK share-group category names, and
                     // ConvertStringToFieldCatID maps a chosen name back through the same list.
                     System.Collections.Generic.List<WSBKernel.WCFieldCateID> CategoryIdlist = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.NICK);
+                    Adder.theCombo.Items.Clear();
                     for (int i = 0; i < CategoryIdlist.Count; i++)
                         Adder.theCombo.Items.Add(WSBSystem.WSSystem.GetSystem().GetDisplayCard().CateName(CategoryIdlist[i]).ToString());
 
                     GroupTitle.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().GroupName(WSBKernel.SHARE_GROUP.OTHER).ToString(); 
                 }
             }
+        }
+
+        private void WEdit_Other_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         private void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
@@ -63,8 +72,8 @@ namespace WSAEdit
 
         #region @@ PUBLIC FUNCTIONS
         /// <summary>
-        /// Rebuilds the rows from m_currentCardTemp. The key and focus handlers are added on every
-        /// call in edit mode, so calling it again adds them again.
+        /// Rebuilds the rows from m_currentCardTemp. In edit mode the key and focus handlers are
+        /// removed and added again on every call, so each runs once.
         /// </summary>
         public void InitialElement()
         {
@@ -80,7 +89,9 @@ namespace WSAEdit
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = System.Windows.Visibility.Visible;
+                Adder.theText.PreviewKeyDown -= new System.Windows.Input.KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(theText_PreviewKeyDown);
+                Adder.theText.LostFocus -= new RoutedEventHandler(theText_LostFocus_OtherAdd);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_OtherAdd);
             }
             else

@@ -19,8 +19,8 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Category names fill the adder combo on each Loaded event, in the order the phone group
-        /// lists its category IDs.
+        /// Category names fill the emptied adder combo on each Loaded event, in the order the phone
+        /// group lists its category IDs.
         /// </summary>
         private void WEdit_Phone_Load(object sender, RoutedEventArgs e)
         {
@@ -29,6 +29,7 @@ namespace WSAEdit
 
             // Tab in the adder text box is routed through theText_PreviewKeyDown so a typed number
             // is committed before focus moves.
+            Adder.theText.PreviewKeyDown -= new KeyEventHandler(theText_PreviewKeyDown);
             Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
             if (null != WSBSystem.WSSystem.GetSystem() && (null != WSBSystem.WSSystem.GetSystem().GetDisplayCard()))
             {
@@ -36,10 +37,19 @@ namespace WSAEdit
 
                 System.Collections.Generic.List<WSBKernel.WCFieldCateID> listIDs = WSBKernel.WSCard.GetCateIDbyShareGroup(WSBKernel.SHARE_GROUP.PHONE);
 
+                Adder.theCombo.Items.Clear();
                 for (int i = 0; i < listIDs.Count; i++)
                     Adder.theCombo.Items.Add(WSSystem.GetSystem().GetDisplayCard().CateName(listIDs[i]).ToString());
             }
 
+        }
+
+        private void WEdit_Phone_Unload(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (null != xGrobal.GetGlobal())
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= OnTextFontChange;
         }
 
         private WEditUintData m_WEditUintData = null;
@@ -65,6 +75,7 @@ namespace WSAEdit
             // to pick the new number's type.
             this.Adder.Grid_DataFrame.ColumnDefinitions[0].Width = new GridLength(0, GridUnitType.Pixel);
             this.Adder.Grid_DataFrame.ColumnDefinitions[1].Width = xGrobal.GetGlobal().gl_cate;
+            this.Adder.theText.LostFocus -= theText_LostFocus_PhoneAdd;
             this.Adder.theText.LostFocus += theText_LostFocus_PhoneAdd;
             // Defaults the new number's category to the first listed phone category.
             this.Adder.theCombo.SelectedIndex = 0;

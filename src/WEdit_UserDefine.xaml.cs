@@ -59,6 +59,14 @@ namespace WSAEdit
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange += OnTextFontChange;
         }
 
+        private void WEdit_UserDefine_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (null != xGrobal.GetGlobal())
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= OnTextFontChange;
+        }
+
         private WEditUintControl m_WEditUintControl = null;
         /// <summary>
         /// Shows one row per valid user-defined definition, in the definitions' order, bound to the
@@ -115,6 +123,8 @@ namespace WSAEdit
             this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[1].Width = wideLength;
             this.m_WEditUintControl.SetCurrentShareGroup(GetCurerntShareGroup());
             this.m_WEditUintControl.SetCurrentField(ref wsField);
+            // The row keeps its field, which the delete looks up in the card's list.
+            this.m_WEditUintControl.Tag = wsField;
             // Set after SetCurrentField, which also writes the label, so the definition name wins
             // over the category name.
             this.m_WEditUintControl.theLabel.Content = strWCdefName;
@@ -149,18 +159,23 @@ namespace WSAEdit
         }
 
         /// <summary>
-        /// Relies on row i in the panel matching UserDefine[i] on the card; both lists are cut at
-        /// the same index to keep them aligned.
+        /// Row i in the panel follows the definitions' order, which the card's UserDefine list need
+        /// not: a field appended for a definition the card lacked sits at its end. The row is cut
+        /// at its own index and its field wherever the card holds it.
         /// </summary>
         private void UserControl_UserDefine_Delete(object sender, RoutedEventArgs e)
         {
              int i = 0;
             foreach (Object et in StackPanelData.Children)
             {
-                if ((WEditUintData)et == sender)
+                if (et == sender)
                 {
-                    xGrobal.GetGlobal().m_currentCardTemp.UserDefine.RemoveAt(i);
+                    int iField = 0;
+                    while (iField < xGrobal.GetGlobal().m_currentCardTemp.UserDefine.Count && xGrobal.GetGlobal().m_currentCardTemp.UserDefine[iField] != ((WEditUintControl)et).Tag)
+                        iField++;
+                    xGrobal.GetGlobal().m_currentCardTemp.UserDefine.RemoveAt(iField);
                     StackPanelData.Children.RemoveAt(i);
+                    xGrobal.GetGlobal().EnableModify(true);
 
                     break;
                 }

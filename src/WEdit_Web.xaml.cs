@@ -28,10 +28,19 @@ namespace WSAEdit
                 {
                     GroupTitle.Content = WSBSystem.WSSystem.GetSystem().GetDisplayCard().GroupName(SHARE_GROUP.WEB).ToString();
                     List<WCFieldCateID> wcFieldCateIDs = WSCard.GetCateIDbyShareGroup(SHARE_GROUP.WEB);
+                    Adder.theCombo.Items.Clear();
                     for (int i = 0; i < wcFieldCateIDs.Count; i++)
                         Adder.theCombo.Items.Add(WSBSystem.WSSystem.GetSystem().GetDisplayCard().CateName(wcFieldCateIDs[i]).ToString());
                 }
             }
+        }
+
+        private void WEdit_Web_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
+            // alive by the shared events, and one loaded again is hooked once.
+            if (xGrobal.GetGlobal() != null)
+                xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
         void OnTextFontChange(object sender, EditViewInnerPassingEventArgs e)
@@ -61,7 +70,9 @@ namespace WSAEdit
             if (xGrobal.GetGlobal().IsEditMode)
             {
                 Adder.Visibility = Visibility.Visible;
+                Adder.theText.PreviewKeyDown -= new KeyEventHandler(theText_PreviewKeyDown);
                 Adder.theText.PreviewKeyDown += new KeyEventHandler(theText_PreviewKeyDown);
+                Adder.theText.LostFocus -= new RoutedEventHandler(theText_LostFocus_WebAdd);
                 Adder.theText.LostFocus += new RoutedEventHandler(theText_LostFocus_WebAdd);
             }
             else
