@@ -9,7 +9,7 @@ using WSBKernel;
 namespace WSAEdit
 {
     /// <summary>
-    /// WEditUinitControl.xaml 的互動邏輯
+    /// WEditUintControl.xaml 的互動邏輯
     /// </summary>
     public partial class WEditUintControl : UserControl
     {
