@@ -330,11 +330,11 @@ namespace WSAEdit
         {
             if (xGrobal.GetGlobal() != null)
             {
-                int FONT_SIZE_WIDTH = GetMaxStringLength();
+                int iItemWidth = GetMaxStringLength();
                 foreach (TagViewTagItem TagItem in Wrap_NameAdder.Children)
                 {
                     TagItem.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeTag;
-                    TagItem.Width = FONT_SIZE_WIDTH;
+                    TagItem.Width = iItemWidth;
                 }
             }
         }
@@ -344,11 +344,11 @@ namespace WSAEdit
             // GDI+ measures with a 1x1 bitmap as the drawing surface; the width is cut down to a
             // whole number of pixels.
             using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
-            using (System.Drawing.Graphics image = System.Drawing.Graphics.FromImage(bitmap))
+            using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
             using (System.Drawing.Font font = new System.Drawing.Font(this.FontFamily.Source, xGrobal.GetGlobal().g_GrobalFontSizeTag, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
             {
                 string aa = this.FontFamily.Source;
-                System.Drawing.SizeF printSize = image.MeasureString(m_MaxString, font);
+                System.Drawing.SizeF printSize = graphics.MeasureString(m_MaxString, font);
 
                 return (int)printSize.Width;
             }

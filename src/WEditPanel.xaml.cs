@@ -79,7 +79,7 @@ namespace WSAEdit
                 }
 
                 //  最大字串取得
-                m_MaxFieldString = GeMaxCateString();
+                m_MaxFieldString = GetMaxCateString();
                 SentFontChangeMsg();
             }
         }
@@ -138,7 +138,7 @@ namespace WSAEdit
         }
 
         //  取得最大的字串以便做最大欄位寬
-        public string GeMaxCateString()
+        public string GetMaxCateString()
         {
             string strMaxWords = ""; 
             int iMaxWords = 0;
@@ -746,8 +746,8 @@ namespace WSAEdit
 
         private void UserControl_Name_Delete(object sender, RoutedEventArgs e)
         {
-            Int32 NameCount = 0;
-            Int32 OrgnizeCount = 0;
+            Int32 iUpGroupCount = 0;
+            Int32 iDownGroupCount = 0;
             Int32 iUPIndex = 0;
             Int32 iDownIndex = 0;
 
@@ -755,14 +755,14 @@ namespace WSAEdit
             {
                 if (o.GetType() == typeof(WEdit_Name))
                 {
-                    NameCount++;
+                    iUpGroupCount++;
 
                     if ((o as WEdit_Name) == sender)
                     {
-                        // NameCount counts only name groups seen so far. Because name groups come
-                        // before all others, NameCount - 1 is the group's index in the card's Name
-                        // list.
-                        xGrobal.GetGlobal().m_currentCardTemp.Name.Remove(NameCount - 1);
+                        // iUpGroupCount counts only the name groups seen so far. Because name groups
+                        // come before all others, iUpGroupCount - 1 is the group's index in the card's
+                        // Name list.
+                        xGrobal.GetGlobal().m_currentCardTemp.Name.Remove(iUpGroupCount - 1);
 
                         // iUPIndex counts every child, so it is the visual index even where other
                         // group types are interleaved.
@@ -789,14 +789,14 @@ namespace WSAEdit
             {
                 if (o.GetType() == typeof(WEdit_Name))
                 {
-                    OrgnizeCount++;
+                    iDownGroupCount++;
 
                     if ((o as WEdit_Name) == sender)
                     {
                         // The data index equals the names in the upper panel plus this group's
                         // position in the lower panel, minus one. For example, with 2 names above
                         // and the sender being the 1st name below, the index is 2 + 1 - 1 = 2.
-                        xGrobal.GetGlobal().m_currentCardTemp.Name.Remove(NameCount + OrgnizeCount - 1);
+                        xGrobal.GetGlobal().m_currentCardTemp.Name.Remove(iUpGroupCount + iDownGroupCount - 1);
 
                         StackPanel_Down.Children.RemoveAt(iDownIndex);
 
@@ -819,8 +819,8 @@ namespace WSAEdit
 
         private void UserControl_Organization_Delete(object sender, RoutedEventArgs e)
         {
-            Int32 NameCount = 0;
-            Int32 OrgnizeCount = 0;
+            Int32 iUpGroupCount = 0;
+            Int32 iDownGroupCount = 0;
             Int32 iUPIndex = 0;
             Int32 iDownIndex = 0;
 
@@ -828,13 +828,13 @@ namespace WSAEdit
             {
                 if (o.GetType() == typeof(WEdit_Organize))
                 {
-                    NameCount++;
+                    iUpGroupCount++;
 
                     if ((o as WEdit_Organize) == sender)
                     {
-                        // Here the local named NameCount counts organization groups, giving the
-                        // index into the Organization list.
-                        xGrobal.GetGlobal().m_currentCardTemp.Organization.Remove(NameCount - 1);
+                        // Here iUpGroupCount counts organization groups, giving the index into the
+                        // Organization list.
+                        xGrobal.GetGlobal().m_currentCardTemp.Organization.Remove(iUpGroupCount - 1);
 
                         StackPanel_Up.Children.RemoveAt(iUPIndex);
 
@@ -854,13 +854,13 @@ namespace WSAEdit
             {
                 if (o.GetType() == typeof(WEdit_Organize))
                 {
-                    OrgnizeCount++;
+                    iDownGroupCount++;
 
                     if ((o as WEdit_Organize) == sender)
                     {
                         // Same rule as for names: organizations above plus this one's position
                         // below, minus one.
-                        xGrobal.GetGlobal().m_currentCardTemp.Organization.Remove(NameCount + OrgnizeCount - 1);
+                        xGrobal.GetGlobal().m_currentCardTemp.Organization.Remove(iUpGroupCount + iDownGroupCount - 1);
 
                         StackPanel_Down.Children.RemoveAt(iDownIndex);
 

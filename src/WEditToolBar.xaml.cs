@@ -24,12 +24,12 @@ namespace WSAEdit
 
         }
         
-        private void WEdit_Panel_Load(object sender, RoutedEventArgs e)
+        private void WEditToolBar_Loaded(object sender, RoutedEventArgs e)
         {            
             // Handlers attach on Loaded, and only when the system object exists.
             if (GetSystem() != null)
             {
-                GetSystem().GetEvent().OnCardDeleted += new WSEvent.EventCard(WEditPanel_OnCardDeleted);
+                GetSystem().GetEvent().OnCardDeleted += new WSEvent.EventCard(WEditToolBar_OnCardDeleted);
                 GetSystem().GetEvent().OnViewModeSwitch += new WSEvent.EventSwitchModeChange(OnViewModeSwitch);
                 GetSystem().GetEvent().OnMsgPassFieldtoToolBarofEdit += new WSEvent.EventPassInEdit(WEditToolBar_OnMsgPassFieldtoToolBarofEdit);
             }
@@ -37,13 +37,13 @@ namespace WSAEdit
             
         }
 
-        private void WEdit_Panel_Unload(object sender, RoutedEventArgs e)
+        private void WEditToolBar_Unloaded(object sender, RoutedEventArgs e)
         {
             // Unloading unhooks what Loaded hooked: a control taken out of the view is not kept
             // alive by the shared events, and one loaded again is hooked once.
             if (GetSystem() != null)
             {
-                GetSystem().GetEvent().OnCardDeleted -= new WSEvent.EventCard(WEditPanel_OnCardDeleted);
+                GetSystem().GetEvent().OnCardDeleted -= new WSEvent.EventCard(WEditToolBar_OnCardDeleted);
                 GetSystem().GetEvent().OnViewModeSwitch -= new WSEvent.EventSwitchModeChange(OnViewModeSwitch);
                 GetSystem().GetEvent().OnMsgPassFieldtoToolBarofEdit -= new WSEvent.EventPassInEdit(WEditToolBar_OnMsgPassFieldtoToolBarofEdit);
             }
@@ -80,7 +80,7 @@ namespace WSAEdit
             }
         }
 
-        private void WEditPanel_OnCardDeleted(object sender, CardEventArgs e)
+        private void WEditToolBar_OnCardDeleted(object sender, CardEventArgs e)
         {
             // Deletions are acted on only while in edit mode.
             if (xGrobal.GetGlobal().IsEditMode)

@@ -174,12 +174,12 @@ namespace WSAEdit
             {
                 if (DataElement.theCombo.SelectedIndex == i)
                 {
-                    WCFieldCateID curCateID = m_List_WCFieldCateID[i];
-                    WCFieldCateID CateID = m_wsField.GetCateID();
-                    if (curCateID != CateID)
+                    WCFieldCateID newCateID = m_List_WCFieldCateID[i];
+                    WCFieldCateID oldCateID = m_wsField.GetCateID();
+                    if (newCateID != oldCateID)
                     {
                         WCFieldID wCFieldID = new WCFieldID();
-                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(curCateID);
+                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
 
                         m_wsField.ChangeFieldID(wCFieldID);
                         // Updates the label so the chosen category is shown once the mouse leaves

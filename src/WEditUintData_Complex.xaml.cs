@@ -40,7 +40,7 @@ namespace WSAEdit
         /// Index into m_list_AddrFMT of the format the user picked; EditFullAddress reselects it
         /// after rebuilding the combo items, because replacing an item can clear the selection.
         /// </summary>
-        int m_iSelectFullAdressIndex = 0;
+        int m_iSelectFullAddressIndex = 0;
         public WEditUintData_Complex()
         {
             InitializeComponent();
@@ -305,11 +305,11 @@ namespace WSAEdit
         private void FullAddress_theCombo_SelectionChanged(Object obj, SelectionChangedEventArgs e)
         {
             // SelectedIndex is -1 while items are being replaced. Skipping that case keeps the
-            // stored format and m_iSelectFullAdressIndex unchanged.
+            // stored format and m_iSelectFullAddressIndex unchanged.
             if (FullAddress.theCombo.SelectedIndex != -1)
             {
-                m_iSelectFullAdressIndex = FullAddress.theCombo.SelectedIndex;
-                ((WXAddressObject)(m_wsField .GetBinInfo())).Fmt = m_list_AddrFMT[m_iSelectFullAdressIndex];
+                m_iSelectFullAddressIndex = FullAddress.theCombo.SelectedIndex;
+                ((WXAddressObject)(m_wsField .GetBinInfo())).Fmt = m_list_AddrFMT[m_iSelectFullAddressIndex];
             }
         }
         public event RoutedEventHandler Address_Delete
@@ -365,8 +365,8 @@ namespace WSAEdit
             // Restores the user's format after the items are rewritten. This also fires
             // FullAddress_theCombo_SelectionChanged, which writes the same format back to the
             // field.
-            if (m_iSelectFullAdressIndex != -1)
-                FullAddress.theCombo.SelectedIndex = m_iSelectFullAdressIndex;
+            if (m_iSelectFullAddressIndex != -1)
+                FullAddress.theCombo.SelectedIndex = m_iSelectFullAddressIndex;
         }
 
         /// <summary>
@@ -377,11 +377,11 @@ namespace WSAEdit
         private void On_DataMouseEnter(object obj, System.Windows.Input.MouseEventArgs e)
         {
             GridLength gl_z = new GridLength(0, GridUnitType.Pixel);
-            GridLength gl_fifteen = new GridLength(25, GridUnitType.Pixel);
+            GridLength gl_twentyfive = new GridLength(25, GridUnitType.Pixel);
             GridLength gl_twenty = new GridLength(20, GridUnitType.Pixel);
             Grid_FullAddress.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
-            Grid_FullAddress.ColumnDefinitions[2].Width = gl_fifteen;
-            Grid_FullAddress.ColumnDefinitions[3].Width = gl_fifteen;
+            Grid_FullAddress.ColumnDefinitions[2].Width = gl_twentyfive;
+            Grid_FullAddress.ColumnDefinitions[3].Width = gl_twentyfive;
             Grid_FullAddress.ColumnDefinitions[4].Width = gl_twenty;
             FullAddress.Grid_DataFrame.ColumnDefinitions[0].Width = gl_z; 
             FullAddress.Grid_DataFrame.ColumnDefinitions[2].Width = gl_z;

@@ -178,12 +178,12 @@ namespace WSAEdit
             {
                 if (DataElement.theCombo.SelectedIndex == i)
                 {
-                    WCFieldCateID curCateID = m_List_WCFieldCateID[i];
-                    WCFieldCateID CateID = m_wsField.GetCateID();
-                    if (curCateID != CateID)
+                    WCFieldCateID newCateID = m_List_WCFieldCateID[i];
+                    WCFieldCateID oldCateID = m_wsField.GetCateID();
+                    if (newCateID != oldCateID)
                     {
                         WCFieldID wCFieldID = new WCFieldID();
-                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(curCateID);
+                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
 
                         m_wsField.ChangeFieldID(wCFieldID);
                         // The label is set to the chosen name so it shows the new category once

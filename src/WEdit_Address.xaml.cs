@@ -88,7 +88,7 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
-        private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
+        private WSBKernel.SHARE_GROUP GetCurrentShareGroup()
         {
             return WSBKernel.SHARE_GROUP.GROUP_ADDRESS;
         }
@@ -224,7 +224,7 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
         {
            m_WEditUintData_Complex = new WEditUintData_Complex();
            m_WEditUintData_Complex.Address_Delete += new System.Windows.RoutedEventHandler(UserControl_Address_Delete);
-            m_WEditUintData_Complex.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData_Complex.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData_Complex.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData_Complex);
 
@@ -360,30 +360,30 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
 
         private void theText_TextChanged_Street(object sender, TextChangedEventArgs e)
         {
-            EditeFullAddress();
+            EditFullAddress();
         }
 
         private void theText_TextChanged_city(object sender, TextChangedEventArgs e)
         {
-            EditeFullAddress();
+            EditFullAddress();
         }
 
         private void theText_TextChanged_state(object sender, TextChangedEventArgs e)
         {
-            EditeFullAddress();
+            EditFullAddress();
         }
 
         private void theText_TextChanged_zip(object sender, TextChangedEventArgs e)
         {
-            EditeFullAddress();
+            EditFullAddress();
         }
 
         private void country_theCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            EditeFullAddress();
+            EditFullAddress();
         }
 
-        public void EditeFullAddress()
+        public void EditFullAddress()
         {
             List<WSBKernel.ADDR_FMT> list_AddrFMT= wxAddressObj.GetAllAddrFmt();
             wxAddressObj.Street = street.theText.Text;

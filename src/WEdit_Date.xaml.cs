@@ -60,7 +60,7 @@ namespace WSAEdit
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
-        private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
+        private WSBKernel.SHARE_GROUP GetCurrentShareGroup()
         {
             return WSBKernel.SHARE_GROUP._0200DAY;
         }
@@ -129,7 +129,7 @@ namespace WSAEdit
             // Date_Delete to this panel.
             m_WEditUintData_Date = new WEditUintData_Date();
             m_WEditUintData_Date.Date_Delete += new RoutedEventHandler(UserControl_Date_Delete);
-            m_WEditUintData_Date.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData_Date.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData_Date.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData_Date);
             Check_StackAdderShow();

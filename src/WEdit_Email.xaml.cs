@@ -65,7 +65,7 @@ namespace WSAEdit
         WEditUintData_MailLink m_WEditUintData_MailLink = null;
 
        
-        SHARE_GROUP GetCurerntShareGroup()
+        SHARE_GROUP GetCurrentShareGroup()
         {
             return SHARE_GROUP.GROUP_EMAIL;
         }
@@ -109,8 +109,8 @@ namespace WSAEdit
             {
                 for (int i = 0; i < xGrobal.GetGlobal().m_currentCardTemp.EMail.Count; i++)
                 {
-                    WSField currentPhone = xGrobal.GetGlobal().m_currentCardTemp.EMail[i];
-                    AddUintData(ref currentPhone);
+                    WSField currentEmail = xGrobal.GetGlobal().m_currentCardTemp.EMail[i];
+                    AddUintData(ref currentEmail);
                 }
             }
             else
@@ -135,7 +135,7 @@ namespace WSAEdit
 
             m_WEditUintData_MailLink.MailDelete += new RoutedEventHandler(UserControl_Email_Delete);
             
-            m_WEditUintData_MailLink.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData_MailLink.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData_MailLink.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData_MailLink);
             Check_StackAdderShow();
@@ -258,7 +258,7 @@ namespace WSAEdit
         private void BN_MailLink_Click(object sender, RoutedEventArgs e)
         {
             if (Adder.theText.Text != "")
-                WEditUintData_MailLink.OpenLink(GetCurerntShareGroup(), Adder.theText.Text);
+                WEditUintData_MailLink.OpenLink(GetCurrentShareGroup(), Adder.theText.Text);
         }
         #endregion
     }

@@ -80,7 +80,7 @@ namespace WSAEdit
                 xGrobal.GetGlobal().GetEvent().OnMsgPassTextFontChange -= new xEvent.EvenPassEditPanel(OnTextFontChange);
         }
 
-        private SHARE_GROUP GetCurerntShareGroup()
+        private SHARE_GROUP GetCurrentShareGroup()
         {
             return SHARE_GROUP.ImsGroup;
         }
@@ -146,7 +146,7 @@ namespace WSAEdit
         {
             m_WEditUintData = new WEditUintData();
             m_WEditUintData.Delete += new RoutedEventHandler(UserControl_IMS_Delete);
-            m_WEditUintData.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData.SetField(ref wsField);
             
             this.StackPanelData.Children.Add(m_WEditUintData);

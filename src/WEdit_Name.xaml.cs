@@ -19,7 +19,7 @@ namespace WSAEdit
         /// </summary>
         private WSGroup m_CurrentGroup = null;
         private WSNameGroup m_CurrentNameGroup = null;
-        private WSField m_FirtstField = null;
+        private WSField m_FirstField = null;
         private WSField m_MiddleField = null;
         private WSField m_LastField = null;
         private MLG_WEDIT m_Mlg = new MLG_WEDIT();
@@ -215,8 +215,8 @@ namespace WSAEdit
             
             // The field references are kept so that each unit control edits the group's own field
             // objects.
-            m_FirtstField = m_CurrentGroup[WSBKernel.WCFieldCateID.NameFirst];
-            First.SetCurrentField(ref m_FirtstField);
+            m_FirstField = m_CurrentGroup[WSBKernel.WCFieldCateID.NameFirst];
+            First.SetCurrentField(ref m_FirstField);
 
             m_MiddleField = m_CurrentGroup[WSBKernel.WCFieldCateID.NameMiddle];
             Middle.SetCurrentField(ref m_MiddleField);

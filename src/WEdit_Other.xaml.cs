@@ -67,7 +67,7 @@ namespace WSAEdit
         }
 
         #region @@WEM_STRUCT
-        private WSBKernel.SHARE_GROUP GetCurerntShareGroup() { return WSBKernel.SHARE_GROUP.OTHER; }
+        private WSBKernel.SHARE_GROUP GetCurrentShareGroup() { return WSBKernel.SHARE_GROUP.OTHER; }
         #endregion
 
         #region @@ PUBLIC FUNCTIONS
@@ -155,7 +155,7 @@ namespace WSAEdit
         {   
             m_WEditUintData = new WEditUintData();
             m_WEditUintData.Delete += new RoutedEventHandler(UserControl_Other_Delete);
-            m_WEditUintData.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData);
             Check_StackAdderShow();
@@ -164,7 +164,7 @@ namespace WSAEdit
 
         public void AddUintData_CN(ref WSBKernel.WSField wsField)
         {
-            CN.SetCurrentShareGroup(GetCurerntShareGroup());
+            CN.SetCurrentShareGroup(GetCurrentShareGroup());
             CN.SetCurrentField(ref wsField);
             
             // The adder's visibility is recalculated here and after each nickname row.
@@ -180,11 +180,11 @@ namespace WSAEdit
             
             // The category comes from the combo's shown text, which ConvertStringToFieldCatID maps
             // back to an ID, falling back to NICK.
-            string strCurrentFistName = Adder.theCombo.SelectionBoxItem.ToString();
-            string strCurrentFirstValue = Adder.theText.Text;
-            WSBKernel.WCFieldCateID aID = ConvertStringToFieldCatID(strCurrentFistName);
+            string strCurrentCateName = Adder.theCombo.SelectionBoxItem.ToString();
+            string strCurrentValue = Adder.theText.Text;
+            WSBKernel.WCFieldCateID aID = ConvertStringToFieldCatID(strCurrentCateName);
             WSBKernel.WCFieldID aFieldId = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(aID);            
-            WSBKernel.WSField aIDField = new WSBKernel.WSField(aFieldId, strCurrentFirstValue);
+            WSBKernel.WSField aIDField = new WSBKernel.WSField(aFieldId, strCurrentValue);
             
             // Rows are added in the same order as NickName, so a row's index matches its index in
             // the list; UserControl_Other_Delete relies on this.

@@ -53,7 +53,7 @@ namespace WSAEdit
         }
 
         private WEditUintData m_WEditUintData = null;
-        private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
+        private WSBKernel.SHARE_GROUP GetCurrentShareGroup()
         {
             return WSBKernel.SHARE_GROUP.PHONE;
         }
@@ -127,7 +127,7 @@ namespace WSAEdit
         {
             this.m_WEditUintData = new WEditUintData();
             this.m_WEditUintData.Delete += UserControl_Phone_Delete;
-            this.m_WEditUintData.SetCurrentShareGroup(GetCurerntShareGroup());
+            this.m_WEditUintData.SetCurrentShareGroup(GetCurrentShareGroup());
             this.m_WEditUintData.SetField(ref wsField);
             this.StackPanelData.Children.Add(this.m_WEditUintData);
 

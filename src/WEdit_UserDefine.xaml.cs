@@ -13,7 +13,7 @@ namespace WSAEdit
         /// Always USER_DEFINE; passed to every row this panel builds so each row knows which card
         /// group its field belongs to.
         /// </summary>
-        private WSBKernel.SHARE_GROUP GetCurerntShareGroup()
+        private WSBKernel.SHARE_GROUP GetCurrentShareGroup()
         {
             return WSBKernel.SHARE_GROUP.USER_DEFINE;
         }
@@ -121,7 +121,7 @@ namespace WSAEdit
             // Width 0 hides the category combo column; user-defined fields take their name from
             // the definition instead.
             this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[1].Width = wideLength;
-            this.m_WEditUintControl.SetCurrentShareGroup(GetCurerntShareGroup());
+            this.m_WEditUintControl.SetCurrentShareGroup(GetCurrentShareGroup());
             this.m_WEditUintControl.SetCurrentField(ref wsField);
             // The row keeps its field, which the delete looks up in the card's list.
             this.m_WEditUintControl.Tag = wsField;

@@ -51,7 +51,7 @@ namespace WSAEdit
 
         WEditUintData_MailLink m_WEditUintData_MailLink = null;
 
-        SHARE_GROUP GetCurerntShareGroup()
+        SHARE_GROUP GetCurrentShareGroup()
         {
             return SHARE_GROUP.WEB;
         }
@@ -101,7 +101,7 @@ namespace WSAEdit
         {
             m_WEditUintData_MailLink = new WEditUintData_MailLink();
             m_WEditUintData_MailLink.MailDelete += new RoutedEventHandler(UserControl_Web_Delete);
-            m_WEditUintData_MailLink.SetCurrentShareGroup(GetCurerntShareGroup());
+            m_WEditUintData_MailLink.SetCurrentShareGroup(GetCurrentShareGroup());
             m_WEditUintData_MailLink.SetField(ref wsField);
             StackPanelData.Children.Add(m_WEditUintData_MailLink);
             Check_StackAdderShow();
