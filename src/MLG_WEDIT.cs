@@ -64,8 +64,7 @@ namespace WSAEdit
         {
             try
             {
-                strID id = (strID)(Enum.Parse(typeof(strID), oneStr));
-                return id;
+                return (strID)Enum.Parse(typeof(strID), oneStr);
             }
             catch (Exception)
             {

@@ -153,7 +153,7 @@ namespace WSAEdit
                                     // binding, and every item gets that size and the common width.
                                     m_TagViewTagItem.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeTag;
                                     if (WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.GetCurrentCard().CardID == m_TagViewTagItem.aCard.CardID)
-                                        m_TagViewTagItem.IsChecked = new bool?(true);
+                                        m_TagViewTagItem.IsChecked = true;
                                     Wrap_NameAdder.Children.Add(m_TagViewTagItem);
                                     SentFontChangeMsg();
                                 }
@@ -274,7 +274,7 @@ namespace WSAEdit
                         m_TagViewTagItem.FontSize = xGrobal.GetGlobal().g_GrobalFontSizeTag;
                         m_TagViewTagItem.aCard = WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.CardCollection[i];
                         if (xGrobal.GetGlobal().m_currentCard.CardID == m_TagViewTagItem.aCard.CardID)
-                            m_TagViewTagItem.IsChecked = new bool?(true);
+                            m_TagViewTagItem.IsChecked = true;
                         Wrap_NameAdder.Children.Add(m_TagViewTagItem);
                     }
                     // Every item gets the same width, the rendered width of m_MaxString at the
@@ -347,7 +347,6 @@ namespace WSAEdit
             using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
             using (System.Drawing.Font font = new System.Drawing.Font(this.FontFamily.Source, xGrobal.GetGlobal().g_GrobalFontSizeTag, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel))
             {
-                string aa = this.FontFamily.Source;
                 System.Drawing.SizeF printSize = graphics.MeasureString(m_MaxString, font);
 
                 return (int)printSize.Width;
@@ -401,13 +400,13 @@ namespace WSAEdit
                                     // untouched new card is dropped then and its tag removed, so
                                     // the loop is left right after this selection.
                                     WSBSystem.WSSystem.GetSystem().GetEvent().NotifyPassEventTagToFieldofEdit(this, xGrobal.wParamMem.DataSave, null);
-                                    preItem.IsChecked = new bool?(true);
+                                    preItem.IsChecked = true;
                                     newCardList = new System.Collections.Generic.List<WSBKernel.WSCard>();
                                     newCardList.Add(preItem.aCard);
                                     // The collection's selection is set first and the change is
                                     // broadcast after it; TagView's own handler then checks the
                                     // same item again.
-                                    bool bSetCard = WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.SetSelectCards(newCardList, 0);
+                                    WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.SetSelectCards(newCardList, 0);
                                     WSBSystem.WSSystem.GetSystem().GetEvent().NotifyCardSelectedChange(this, preItem.aCard);
                                     break;
                                 }
@@ -428,10 +427,10 @@ namespace WSAEdit
                             if (next == true)
                             {
                                 WSBSystem.WSSystem.GetSystem().GetEvent().NotifyPassEventTagToFieldofEdit(this, xGrobal.wParamMem.DataSave, null);
-                                TagItem.IsChecked = new bool?(true);
+                                TagItem.IsChecked = true;
                                 newCardList = new System.Collections.Generic.List<WSBKernel.WSCard>();
                                 newCardList.Add(TagItem.aCard);
-                                bool bSetCard = WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.SetSelectCards(newCardList, 0);
+                                WSBSystem.WSSystem.GetSystem().GetGlobalObj().CardCollection.SetSelectCards(newCardList, 0);
                                 WSBSystem.WSSystem.GetSystem().GetEvent().NotifyCardSelectedChange(this, TagItem.aCard);
                                 next = false;
                                 break;

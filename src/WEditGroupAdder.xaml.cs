@@ -49,7 +49,7 @@ namespace WSAEdit
             // wParam carries the new font size; the button text is kept 2 points smaller than the
             // field text.
             int iFontSize = (int)e.wParam;
-            BN_GroupAdder.FontSize = (double)(iFontSize - 2);
+            BN_GroupAdder.FontSize = iFontSize - 2;
         }
 
         /// <summary>

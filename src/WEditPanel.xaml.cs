@@ -304,7 +304,7 @@ namespace WSAEdit
                     // default logo image from XAML is shown.
                     Button_Logo.Content = new Image { Source = new ImageSourceConverter().ConvertFrom(sLogoPath) as ImageSource };
                 }
-                else Button_Logo.Content = BN_LogoOriginal as Image;
+                else Button_Logo.Content = BN_LogoOriginal;
 
             }
         }
@@ -757,7 +757,7 @@ namespace WSAEdit
                 {
                     iUpGroupCount++;
 
-                    if ((o as WEdit_Name) == sender)
+                    if (o == sender)
                     {
                         // iUpGroupCount counts only the name groups seen so far. Because name groups
                         // come before all others, iUpGroupCount - 1 is the group's index in the card's
@@ -791,7 +791,7 @@ namespace WSAEdit
                 {
                     iDownGroupCount++;
 
-                    if ((o as WEdit_Name) == sender)
+                    if (o == sender)
                     {
                         // The data index equals the names in the upper panel plus this group's
                         // position in the lower panel, minus one. For example, with 2 names above
@@ -830,7 +830,7 @@ namespace WSAEdit
                 {
                     iUpGroupCount++;
 
-                    if ((o as WEdit_Organize) == sender)
+                    if (o == sender)
                     {
                         // Here iUpGroupCount counts organization groups, giving the index into the
                         // Organization list.
@@ -856,7 +856,7 @@ namespace WSAEdit
                 {
                     iDownGroupCount++;
 
-                    if ((o as WEdit_Organize) == sender)
+                    if (o == sender)
                     {
                         // Same rule as for names: organizations above plus this one's position
                         // below, minus one.
@@ -1081,12 +1081,8 @@ namespace WSAEdit
                 dialog.DefaultExt = ".jpg";
                 dialog.Filter = "JPEG documents (.jpg)|*.jpg";
 
-                Nullable<bool> result = dialog.ShowDialog();
-
-                if (result == true)
+                if (dialog.ShowDialog() == true)
                 {
-                    Button Button_Logo = sender as Button;
-
                     Button_Logo.Content = new Image { Source = new ImageSourceConverter().ConvertFrom(dialog.FileName) as ImageSource };
 
                     // Only a chosen file that was shown is kept until the next save, which attaches
@@ -1148,9 +1144,7 @@ namespace WSAEdit
             // The category column width is the pixel width of the longest category name at the
             // given size plus 21 px. For example, a name measuring 80 px at size 12 gives a column
             // of 101 px.
-            int iTemp = GetMaxUILength(m_MaxFieldString, iFontSize) + 21;
-            GridLength gl_NewCategoryLength = new GridLength(iTemp, GridUnitType.Pixel);
-            return gl_NewCategoryLength;
+            return new GridLength(GetMaxUILength(m_MaxFieldString, iFontSize) + 21, GridUnitType.Pixel);
         }
 
         public int GetMaxUILength(string strMaxString, int iFontSize)
@@ -1160,8 +1154,6 @@ namespace WSAEdit
             using (System.Drawing.Graphics graphicsObject = System.Drawing.Graphics.FromImage(bitmapObject))
             using (System.Drawing.Font fontObject = new System.Drawing.Font(this.FontFamily.Source, iFontSize, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel))
             {
-                string strTemp = this.FontFamily.Source;
-
                 // The text is measured in bold at iFontSize pixels using the control's font
                 // family, through a 1x1 GDI+ bitmap. The result is truncated to whole pixels.
                 cur_size = graphicsObject.MeasureString(strMaxString, fontObject);
@@ -1224,7 +1216,7 @@ namespace WSAEdit
 
                                     if (!string.IsNullOrEmpty(m_strLogoPath)) m_aNewCard.UpdateImage(m_strLogoPath, WSCard.CardImageType.Logo);
 
-                                    var rSetCard = GetSystem().GetDB().SetCard(GetSystem().GetCurrProject().DBID, m_aNewCard);
+                                    GetSystem().GetDB().SetCard(GetSystem().GetCurrProject().DBID, m_aNewCard);
                                     GetSystem().GetGlobalObj().CardCollection.Update(m_aNewCard);
                                     m_aNewCard = null;
                                     m_EditCmd = EditCmd.EDIT;
@@ -1239,7 +1231,7 @@ namespace WSAEdit
 
                                 if (!string.IsNullOrEmpty(m_strLogoPath)) xGrobal.GetGlobal().m_currentCard.UpdateImage(m_strLogoPath, WSCard.CardImageType.Logo);
 
-                                var rSetCard = GetSystem().GetDB().SetCard(GetSystem().GetCurrProject().DBID, xGrobal.GetGlobal().m_currentCard);
+                                GetSystem().GetDB().SetCard(GetSystem().GetCurrProject().DBID, xGrobal.GetGlobal().m_currentCard);
                                 GetSystem().GetGlobalObj().CardCollection.Update(xGrobal.GetGlobal().m_currentCard);
                                 xGrobal.GetGlobal().EnableModify(false);
                             }
@@ -1262,7 +1254,7 @@ namespace WSAEdit
                                     m_aNewCard.UserFor = CARD_USE_FOR.TCPY;
                                     // A new or copied card left unmodified is deleted rather than
                                     // kept. The panel then returns to the EDIT command.
-                                    bool br = WSSystem.GetSystem().DeleteCard(m_aNewCard, false, true);
+                                    WSSystem.GetSystem().DeleteCard(m_aNewCard, false, true);
                                     m_aNewCard = null;
                                     m_EditCmd = EditCmd.EDIT;
                                     xGrobal.GetGlobal().EnableModify(false);
@@ -1419,7 +1411,7 @@ namespace WSAEdit
 
                         List<WSCard> rListCard = new List<WSCard>();
                         rListCard.Add(m_aNewCard);
-                        bool bResult = GetSystem().GetGlobalObj().CardCollection.SetSelectCards(rListCard, 0);
+                        GetSystem().GetGlobalObj().CardCollection.SetSelectCards(rListCard, 0);
 
                         GetSystem().GetEvent().NotifyPassEventFieldToToolBarofEdit(this, xGrobal.wParamMem.CheckPage, null);
                         InitialCurrentCard();
@@ -1495,7 +1487,6 @@ namespace WSAEdit
                         {
                             #region 進入編輯模式所要做的事
                             xGrobal.GetGlobal().IsEditMode = true;
-                            bool b = false;
                             switch (e.Cmd)
                             {
                                 case EditCmd.NEW:
@@ -1515,7 +1506,7 @@ namespace WSAEdit
                                     // The new card goes into the store at once as TMP_NEW.
                                     // SaveUIDataToCurrentCard later either updates it or deletes
                                     // it if nothing was modified.
-                                    b = GetSystem().AddCard(ref m_aNewCard, false, true);
+                                    GetSystem().AddCard(ref m_aNewCard, false, true);
                                     break;
                                 case EditCmd.COPY:
 
@@ -1535,7 +1526,7 @@ namespace WSAEdit
                                                                 CARD_STATUS.TMP_NEW,
                                                                 CARD_SIDE_TYPE.NORMAL_CARD,
                                                                 CARD_CREATE_TYPE.TMPNEW);
-                                    b = GetSystem().AddCard(ref m_aNewCard, false, true);
+                                    GetSystem().AddCard(ref m_aNewCard, false, true);
                                     break;
                                 case EditCmd.EDIT:
                                     // As in NEW and COPY, pending edits (and a pending new card)

@@ -51,9 +51,9 @@ namespace WSAEdit
 
         private void SetFontSize(int iFontSize)
         {
-            this.theLabel.FontSize = (double)iFontSize;
-            this.theText.FontSize = (double)iFontSize;
-            this.theCombo.FontSize = (double)iFontSize;
+            this.theLabel.FontSize = iFontSize;
+            this.theText.FontSize = iFontSize;
+            this.theCombo.FontSize = iFontSize;
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace WSAEdit
         /// </summary>
         public void SetCurrentFontSize(int iFontSize)
         {
-            this.theLabel.FontSize = (double)iFontSize;
+            this.theLabel.FontSize = iFontSize;
         }
 
         public void SetCurrentShareGroup(SHARE_GROUP SharGroup)
@@ -159,7 +159,7 @@ namespace WSAEdit
                              int height = this.m_wsf.GetBinInfo().Rectangle.bottom - this.m_wsf.GetBinInfo().Rectangle.top;
                              // The side image is expected to be a TransformedBitmap; the crop uses
                              // the rectangle in that bitmap's pixel coordinates.
-                             CroppedBitmap bitmapCrop = new System.Windows.Media.Imaging.CroppedBitmap((System.Windows.Media.Imaging.BitmapSource)(System.Windows.Media.Imaging.TransformedBitmap)xGrobalCanvasTip.GetxGrobalCanvasTip().ImageTip.Source, new System.Windows.Int32Rect(x, y, width, height));
+                             CroppedBitmap bitmapCrop = new System.Windows.Media.Imaging.CroppedBitmap((System.Windows.Media.Imaging.TransformedBitmap)xGrobalCanvasTip.GetxGrobalCanvasTip().ImageTip.Source, new System.Windows.Int32Rect(x, y, width, height));
                              xGrobalCanvasTip.GetxGrobalCanvasTip().ImageTip.Source = bitmapCrop;
 
                              if (this.theText.IsVisible)

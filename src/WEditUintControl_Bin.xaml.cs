@@ -49,9 +49,9 @@ namespace WSAEdit
 
         private void SetFontSize(int iFontSize)
         {
-            this.theLabel.FontSize = (double)iFontSize;
-            this.theText.FontSize = (double)iFontSize;
-            this.theCombo.FontSize = (double)iFontSize;
+            this.theLabel.FontSize = iFontSize;
+            this.theText.FontSize = iFontSize;
+            this.theCombo.FontSize = iFontSize;
         }
 
         public void SetCurrentGroup(SHARE_GROUP SharGroup)

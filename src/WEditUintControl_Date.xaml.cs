@@ -16,10 +16,10 @@ namespace WSAEdit
             // throws.
             int iFontSize = (int)e.wParam;
 
-            theLabel.FontSize = (double)iFontSize;
-            theText.FontSize = (double)iFontSize;
-            theCombo.FontSize = (double)iFontSize;
-            theDate.FontSize = (double)iFontSize;
+            theLabel.FontSize = iFontSize;
+            theText.FontSize = iFontSize;
+            theCombo.FontSize = iFontSize;
+            theDate.FontSize = iFontSize;
         }
 
         WSBKernel.WSField m_wsf = null;
@@ -49,10 +49,10 @@ namespace WSAEdit
         }
          private void SetFontSize(int iFontSize)
         {
-            theLabel.FontSize = (double)iFontSize;
-            theText.FontSize = (double)iFontSize;
-            theCombo.FontSize = (double)iFontSize;
-            theDate.FontSize = (double)iFontSize;
+            theLabel.FontSize = iFontSize;
+            theText.FontSize = iFontSize;
+            theCombo.FontSize = iFontSize;
+            theDate.FontSize = iFontSize;
         }
          
          public void SetCurrentField(ref WSBKernel.WSField wsf)

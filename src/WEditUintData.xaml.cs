@@ -147,7 +147,6 @@ namespace WSAEdit
         private void On_DataMouseEnter(object obj, MouseEventArgs e)
         {
             GridLength ZeroWidth = new GridLength(0, GridUnitType.Pixel);
-            GridLength DelWidth = new GridLength(25, GridUnitType.Pixel);
             // In non-MAIL_LINK groups hovering replaces the label column with the category combo
             // at the global width.
             if (m_CurrentSharGroup != WSBKernel.SHARE_GROUP.MAIL_LINK)
@@ -178,13 +177,12 @@ namespace WSAEdit
                     WCFieldCateID oldCateID = m_wsField.GetCateID();
                     if (newCateID != oldCateID)
                     {
-                        WCFieldID wCFieldID = new WCFieldID();
-                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
+                        WCFieldID wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
 
                         m_wsField.ChangeFieldID(wCFieldID);
                         // Updates the label so the chosen category is shown once the mouse leaves
                         // and the label column returns.
-                        DataElement.theLabel.Content = (string)DataElement.theCombo.SelectedValue;
+                        DataElement.theLabel.Content = DataElement.theCombo.SelectedValue;
                     }
                 }
             }   

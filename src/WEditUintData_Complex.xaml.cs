@@ -75,7 +75,7 @@ namespace WSAEdit
         {
             //@FontSize
             int iNewSize = (int)e.wParam;
-            Combo_FieldCatID.FontSize = (double)iNewSize;
+            Combo_FieldCatID.FontSize = iNewSize;
             // A zero first column means that label is deliberately hidden, for example FullAddress
             // while the mouse is over the row. Only non-zero columns get the new width, so hidden
             // labels stay hidden.
@@ -113,8 +113,7 @@ namespace WSAEdit
             //@Set Category
             if (m_CurrentSharGroup == SHARE_GROUP.ADDRESS)
             {
-                List<WCFieldCateID> list = null;
-                list = WSCard.GetCateIDbyShareGroup(SHARE_GROUP.ADDRESS);
+                List<WCFieldCateID> list = WSCard.GetCateIDbyShareGroup(SHARE_GROUP.ADDRESS);
                 // Selects the combo item whose position matches the field's category; this relies
                 // on the combo items having been filled from the same list in the same order. If
                 // nothing matches, the selection is left unchanged.
@@ -130,18 +129,18 @@ namespace WSAEdit
             
 
             //@Set Full Address
-            InitialFullAddressSpellMethod(((WXAddressObject)(m_wsField.GetBinInfo())).GetAllAddrFmt().Count);
-            m_list_AddrFMT = ((WXAddressObject)(m_wsField.GetBinInfo())).GetAllAddrFmt();
+            InitialFullAddressSpellMethod(m_wsField.GetBinInfo().GetAllAddrFmt().Count);
+            m_list_AddrFMT = m_wsField.GetBinInfo().GetAllAddrFmt();
             for (int i = 0; i < m_list_AddrFMT.Count; i++)
             {
-                if (m_list_AddrFMT[i] == ((WXAddressObject)(m_wsField.GetBinInfo())).Fmt)
+                if (m_list_AddrFMT[i] == m_wsField.GetBinInfo().Fmt)
                 {
                     FullAddress.theCombo.SelectedIndex = i;
                     break;
                 }
             }
             
-            int iCountryCount = ((WXAddressObject)(m_wsField.GetBinInfo())).CountryCodeCount;
+            int iCountryCount = m_wsField.GetBinInfo().CountryCodeCount;
             // Country items are added only in edit mode, where the country combo is the editor; in
             // read-only mode the country is shown as text.
             if (xGrobal.GetGlobal().IsEditMode)
@@ -151,7 +150,7 @@ namespace WSAEdit
                 {
                     // Adds one country item per call. Calling SetField twice on the same control
                     // would list every country twice.
-                    country.theCombo.Items.Add(((WXAddressObject)(m_wsField.GetBinInfo())).GetCountryKeyCell(CombIndex).Country);
+                    country.theCombo.Items.Add(m_wsField.GetBinInfo().GetCountryKeyCell(CombIndex).Country);
                 }
             }
 
@@ -309,7 +308,7 @@ namespace WSAEdit
             if (FullAddress.theCombo.SelectedIndex != -1)
             {
                 m_iSelectFullAddressIndex = FullAddress.theCombo.SelectedIndex;
-                ((WXAddressObject)(m_wsField .GetBinInfo())).Fmt = m_list_AddrFMT[m_iSelectFullAddressIndex];
+                m_wsField.GetBinInfo().Fmt = m_list_AddrFMT[m_iSelectFullAddressIndex];
             }
         }
         public event RoutedEventHandler Address_Delete
@@ -351,15 +350,15 @@ namespace WSAEdit
             //全地址的更新
             if (m_wsField != null)
             {
-                List<ADDR_FMT> list = ((WXAddressObject)(m_wsField.GetBinInfo())).GetAllAddrFmt();
+                List<ADDR_FMT> list = m_wsField.GetBinInfo().GetAllAddrFmt();
                 if (xGrobal.GetGlobal().IsEditMode)
                 {
                     //@ 重新設定Full address各合成格式的字串
-                    for (int i = 0; i < ((WXAddressObject)(m_wsField.GetBinInfo())).GetAllAddrFmt().Count; i++)
-                        FullAddress.theCombo.Items[i] = ((WXAddressObject)(m_wsField.GetBinInfo())).GetAddrStrByFmt(list[i]);
+                    for (int i = 0; i < m_wsField.GetBinInfo().GetAllAddrFmt().Count; i++)
+                        FullAddress.theCombo.Items[i] = m_wsField.GetBinInfo().GetAddrStrByFmt(list[i]);
                 }
                 else
-                    FullAddress.theText.Text = ((WXAddressObject)(m_wsField.GetBinInfo())).GetAddrStrByFmt(((WXAddressObject)(m_wsField.GetBinInfo())).Fmt);
+                    FullAddress.theText.Text = m_wsField.GetBinInfo().GetAddrStrByFmt(m_wsField.GetBinInfo().Fmt);
             }
 
             // Restores the user's format after the items are rewritten. This also fires
@@ -417,15 +416,13 @@ namespace WSAEdit
                     WCFieldCateID OldCateID = m_wsField.GetCateID();
                     if (newCateID != OldCateID)
                     {
-                        WCFieldID eID = m_wsField.GetID();
-
                         // The new ID comes from the temporary card m_currentCardTemp, not from
                         // m_currentCard.
                         WCFieldID eNewID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
                         m_wsField.ChangeFieldID(eNewID);
                         xGrobal.GetGlobal().EnableModify(true);
                      
-                        FullAddress.theLabel.Content = (string)(Combo_FieldCatID.SelectedValue);
+                        FullAddress.theLabel.Content = Combo_FieldCatID.SelectedValue;
                     }
                 }
             }

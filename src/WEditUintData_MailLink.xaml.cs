@@ -182,13 +182,12 @@ namespace WSAEdit
                     WCFieldCateID oldCateID = m_wsField.GetCateID();
                     if (newCateID != oldCateID)
                     {
-                        WCFieldID wCFieldID = new WCFieldID();
-                        wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
+                        WCFieldID wCFieldID = xGrobal.GetGlobal().m_currentCardTemp.GetNewIDbyCate(newCateID);
 
                         m_wsField.ChangeFieldID(wCFieldID);
                         // The label is set to the chosen name so it shows the new category once
                         // the combo column is hidden again.
-                        DataElement.theLabel.Content = (string)DataElement.theCombo.SelectedValue;
+                        DataElement.theLabel.Content = DataElement.theCombo.SelectedValue;
                     }
                 }
             }   

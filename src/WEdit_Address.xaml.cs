@@ -299,7 +299,7 @@ if(zip.Grid_DataFrame.ColumnDefinitions[0].Width.Value!=0)
             int i = 0;
             foreach (object item in StackPanelData.Children)
             {
-                if ((WEditUintData_Complex)item == sender)
+                if (item == sender)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Address.RemoveAt(i);
                     StackPanelData.Children.RemoveAt(i);

@@ -231,7 +231,7 @@ namespace WSAEdit
                 // Children are in the same order as the card's Date list, because each row is
                 // appended to both in step; so the child index i is also the Date index removed
                 // below.
-                if ((WEditUintData_Date)obj == (WEditUintData_Date)sender)
+                if (obj == sender)
                 {                    
                     //计算
                     xGrobal.GetGlobal().m_currentCardTemp.Date.RemoveAt(i);

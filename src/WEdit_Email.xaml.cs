@@ -227,7 +227,7 @@ namespace WSAEdit
             int i = 0;
             foreach (var WEditData_MailLink in StackPanelData.Children)
             {
-                if (((WEditUintData_MailLink)WEditData_MailLink) == sender)
+                if (WEditData_MailLink == sender)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.EMail.RemoveAt(i);
                     StackPanelData.Children.RemoveAt(i);

@@ -243,7 +243,7 @@ namespace WSAEdit
             int nIndex = 0;
             foreach (WEditUintData uc in StackPanelData.Children)
             {
-                if (uc == (WEditUintData)sender)
+                if (uc == sender)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Ims.RemoveAt(nIndex);
                     this.StackPanelData.Children.RemoveAt(nIndex);

@@ -257,7 +257,7 @@ namespace WSAEdit
             int IDNum = 0;
             foreach (object obj in StackPanelData.Children)
             {
-                if ((WEditUintData)obj == sender)
+                if (obj == sender)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.NickName.RemoveAt(IDNum);                    
                     StackPanelData.Children.RemoveAt(IDNum);

@@ -156,14 +156,12 @@ namespace WSAEdit
         private void theText_LostFocus_PhoneAdd(object sender, RoutedEventArgs e)
         {
             bool isMouseOverDelete = false;
-            Object obj;
 
             foreach (Object et in this.StackPanelData.Children)
             {
-                obj = et;
                 // Every panel child is cast to WEditUintData; anything else in StackPanelData
                 // would throw here.
-                if (((WEditUintData)obj).BN_DeleteElement.IsMouseOver == true)
+                if (((WEditUintData)et).BN_DeleteElement.IsMouseOver == true)
                     isMouseOverDelete = true;
             }
 
@@ -230,7 +228,7 @@ namespace WSAEdit
             int i = 0;
             foreach (Object et in this.StackPanelData.Children)
             {
-                if ((WEditUintData)et == sender)
+                if (et == sender)
                 {
                     xGrobal.GetGlobal().m_currentCardTemp.Phone.RemoveAt(i);
                     this.StackPanelData.Children.RemoveAt(i);
