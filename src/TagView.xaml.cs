@@ -111,7 +111,7 @@ namespace WSAEdit
         /// </summary>
         private void OnMsgPassFieldtoTagofEdit(object sender, WSBSystem.EditViewEventArgs e)
         {
-            if (sender.GetType() == typeof(WEditPanel) || sender.GetType() == typeof(WEditPanel) || sender.GetType() == typeof(WEdit_Name))
+            if (sender.GetType() == typeof(WEditPanel) || sender.GetType() == typeof(WEdit_Name))
             {
                 if (e.wParam.GetType() == typeof(xGrobal.wParamMem))
                 {

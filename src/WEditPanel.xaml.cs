@@ -1415,10 +1415,7 @@ namespace WSAEdit
 
                         GetSystem().GetEvent().NotifyPassEventFieldToToolBarofEdit(this, xGrobal.wParamMem.CheckPage, null);
                         InitialCurrentCard();
-                        if (xGrobal.GetGlobal().IsEditView)
-                            GetSystem().GetEvent().NotifyPassEventFieldToTagofEdit(this, xGrobal.wParamMem.AddData, null);
-                        else
-                            GetSystem().GetEvent().NotifyPassEventFieldToTagofEdit(this, xGrobal.wParamMem.AddData, null);
+                        GetSystem().GetEvent().NotifyPassEventFieldToTagofEdit(this, xGrobal.wParamMem.AddData, null);
                         GetSystem().GetEvent().NotifyPassEventFieldToImageofEdit(this, xGrobal.wParamMem.AddData, null);
                     }
                     else
