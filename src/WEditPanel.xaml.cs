@@ -104,9 +104,9 @@ namespace WSAEdit
         {
             // Each Load creates a new global state object and installs it, replacing any earlier
             // one.
-            xGrobal e = new xGrobal();
-            xGrobal.SetGlobal(ref e);
-            e.Initial();
+            xGrobal aGlobal = new xGrobal();
+            xGrobal.SetGlobal(ref aGlobal);
+            aGlobal.Initial();
             // The tip canvas is registered globally so other parts can position tips relative to
             // this panel's scroll area.
             xGrobalCanvasTip.SetxGrobalCanvasTip(ref xg_canvastip);

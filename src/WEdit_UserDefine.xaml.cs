@@ -114,13 +114,13 @@ namespace WSAEdit
         /// </summary>
         public void AddUintData(ref WSBKernel.WSField wsField, string strWCdefName)
         {
-            GridLength wideLength = new GridLength(0, GridUnitType.Pixel);
+            GridLength ZeroWidth = new GridLength(0, GridUnitType.Pixel);
             this.m_WEditUintControl = new WEditUintControl();
             // 應該是跟 Middle Name 的寬度一樣
             this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[0].Width = xGrobal.GetGlobal().gl_cate;
             // Width 0 hides the category combo column; user-defined fields take their name from
             // the definition instead.
-            this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[1].Width = wideLength;
+            this.m_WEditUintControl.Grid_DataFrame.ColumnDefinitions[1].Width = ZeroWidth;
             this.m_WEditUintControl.SetCurrentShareGroup(GetCurrentShareGroup());
             this.m_WEditUintControl.SetCurrentField(ref wsField);
             // The row keeps its field, which the delete looks up in the card's list.
@@ -131,16 +131,16 @@ namespace WSAEdit
 
             // Add a dynamic ContextMenu to the UserDefine label 
             System.Windows.Controls.ContextMenu theLabelMenu = new System.Windows.Controls.ContextMenu();
-            System.Windows.Controls.MenuItem menuItem1 = new System.Windows.Controls.MenuItem();
+            System.Windows.Controls.MenuItem menuItemReset = new System.Windows.Controls.MenuItem();
             System.Windows.Controls.Menu mainGridMenu = new System.Windows.Controls.Menu();
-            mainGridMenu.Items.Add(menuItem1);
+            mainGridMenu.Items.Add(menuItemReset);
 
             // Set up the menu options
-            menuItem1.Header = "ReSetUserControl";
+            menuItemReset.Header = "ReSetUserControl";
             
 
             // Add a handler to respond to each menu item's click event
-            menuItem1.Click += new System.Windows.RoutedEventHandler(this.menuItem1_Click);
+            menuItemReset.Click += new System.Windows.RoutedEventHandler(this.menuItemReset_Click);
 
             theLabelMenu.Items.Add(mainGridMenu);
             this.m_WEditUintControl.theLabel.ContextMenu = theLabelMenu;
@@ -150,7 +150,7 @@ namespace WSAEdit
         /// <summary>
         /// "ReSetUserControl" on a row's label: empties the row's text, and so its field.
         /// </summary>
-        private void menuItem1_Click(object sender, RoutedEventArgs e)
+        private void menuItemReset_Click(object sender, RoutedEventArgs e)
         {
             Label theLabel = (Label)((ContextMenu)((Menu)((MenuItem)sender).Parent).Parent).PlacementTarget;
             WEditUintControl theRow = (WEditUintControl)((Grid)theLabel.Parent).Parent;
